@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using LitJson;
-using Tunny.Timer;
+using static Tunny.Timer;
 using UnityEngine.SceneManagement;
 
 public class ChageScene : MonoBehaviour {

@@ -352,7 +352,7 @@ public class DBMessageControl : MonoBehaviour {
 
 	#region 
 
-	public IEnumerator AddCoin(Action<string> callback, string _Uid, int AddCoin, int LessCoin, MyInfo myinfo) {
+	public IEnumerator AddCoin(Action<string> callback, string _Uid, int AddCoin, int LessCoin = 0, MyInfo myinfo = null) {
 		
 		IsLoading = true;
 		LoadingViwe.ShowLoading();
@@ -388,7 +388,7 @@ public class DBMessageControl : MonoBehaviour {
 		LoadingViwe.HideLoading();
 	}
 
-	public IEnumerator AddCatCoin(Action<string> callback, string _Uid, int AddCatCoin, int LessCatCoin, MyInfo myinfo) {
+	public IEnumerator AddCatCoin(Action<string> callback, string _Uid, int AddCatCoin, int LessCatCoin = 0, MyInfo myinfo = null) {
 		
 		IsLoading = true;
 		LoadingViwe.ShowLoading();
@@ -473,7 +473,7 @@ public class DBMessageControl : MonoBehaviour {
 
 	#region 精力溢出的時間戳
 
-	public IEnumerator SetEnergyAndTs(Action<string> callback, string _Uid, string _Ts, int AddEnergy, int LessEnergy) {
+	public IEnumerator SetEnergyAndTs(Action<string> callback, string _Uid, string _Ts, int AddEnergy, int LessEnergy = 0) {
 
 		IsLoading = true;
 

@@ -28,6 +28,7 @@ public class DataControl : MonoBehaviour {
         CardDataTxt_EN = Resources.Load("Data/AllCard_EN") as TextAsset;
         CharacterDataTxt = Resources.Load("Data/Character") as TextAsset;
         EffectDataTxt = Resources.Load("Data/Effect") as TextAsset;
+        StatusDataTxt = Resources.Load("Data/Status") as TextAsset;
 
         SetData();
         
@@ -43,6 +44,7 @@ public class DataControl : MonoBehaviour {
     {
         CharacterDataList = JsonMapper.ToObject<List<CharacterData>>(CharacterDataTxt.text);
         EffectDataList = JsonMapper.ToObject<List<EffectData>>(EffectDataTxt.text);
+        StatusEffectDataList = JsonMapper.ToObject<List<StatusEffectData>>(StatusDataTxt.text);
         CardDataList = JsonMapper.ToObject<List<CardData>>(CardDataTxt.text);
         EN_CardDataList = JsonMapper.ToObject<List<CardData>>(CardDataTxt_EN.text);
     }

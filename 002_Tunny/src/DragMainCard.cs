@@ -113,6 +113,7 @@ public class DragMainCard : MainCardClass, IPointerDownHandler, IPointerUpHandle
     }
     public void StartDragMode()
     {
+        IsDrage = true;
         CardList_View.ShowAllChageButton();
         CardList_View.HideAllCardList();
         CardList_View.InfoButton.gameObject.SetActive(false);

@@ -56,6 +56,9 @@ public class Skill : IEffect {
     }
 
     public void SetData(){
+        Data_Control = FindObjectOfType<DataControl>();
+        EffectData tempEffectData = Data_Control.GetMagicData(ID);
+        SetCharacterInfo(tempEffectData);
     }
 
     public void SetComponent(){

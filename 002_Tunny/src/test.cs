@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Spine.Unity;
-using CardList;
 using Tunny;
 using LitJson;
 

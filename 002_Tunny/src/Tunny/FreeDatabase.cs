@@ -44,7 +44,10 @@ namespace Tunny
 
         private void Start()
         {
-
+            // Restores the player's crates not yet collected (flag N), without the arrival animation.
+            PlayerMainMessage playermainmessage = MainManager.Manager.playermainmessage;
+            foreach (BoxClass box in new BoxClass[] { playermainmessage.Box_1, playermainmessage.Box_2, playermainmessage.Box_3 })
+                if (box.IsGet == 0) OnlineCreat(box.Quality, 0, box.Time);
         }
 
         private void Update()
