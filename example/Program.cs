@@ -24,9 +24,8 @@ namespace Example
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 Console.WriteLine("> " + line);
                 if (line == "quit") break;
-                try { Command(line); }
+                try { Command(line); Step(StepSeconds); }
                 catch (Exception e) { Console.WriteLine("error: " + e); }
-                Step(StepSeconds);
             }
         }
 
@@ -107,7 +106,13 @@ namespace Example
             if (ui != null && ui.enabled) text = ui.text;
             else if (tmp != null && tmp.enabled) text = tmp.text;
             else if (mesh != null) text = mesh.text;
-            if (!string.IsNullOrEmpty(text)) Console.WriteLine(PathOf(t) + ": " + text.Replace("\n", "\\n"));
+            // Pictures and bars carry no text: name a sprite that is not the object's own blank, a partial fill, a slider's value.
+            Image img = t.GetComponent<Image>();
+            Slider slider = t.GetComponent<Slider>();
+            if (img != null && img.enabled && img.sprite != null && img.sprite.name != t.name) text += " [sprite " + img.sprite.name + "]";
+            if (img != null && img.enabled && img.fillAmount < 1f) text += " [fill " + img.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + "]";
+            if (slider != null) text += " [value " + slider.value.ToString("0.00", CultureInfo.InvariantCulture) + "]";
+            if (!string.IsNullOrEmpty(text)) Console.WriteLine(PathOf(t) + ": " + text.Trim().Replace("\n", "\\n"));
             for (int i = 0; i < t.childCount; i++) ShowTree(t.GetChild(i));
         }
 

@@ -57,6 +57,18 @@ namespace Tunny.Tests
             return text != null ? text.text : go.GetComponent<TMPro.TextMeshProUGUI>().text;
         }
 
+        /// <summary>Runs the action with the Console output captured (the engine prints logs, movies, addresses
+        /// and crash reports there) and returns that output.</summary>
+        protected static string Printed(Action action)
+        {
+            StringWriter output = new StringWriter();
+            TextWriter old = Console.Out;
+            Console.SetOut(output);
+            try { action(); }
+            finally { Console.SetOut(old); }
+            return output.ToString();
+        }
+
         public void Dispose()
         {
             Host.Reset();

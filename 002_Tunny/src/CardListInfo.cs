@@ -11,6 +11,7 @@ public class CardNumData {
     public int UID;//ID
     public int CID;//CID
     public int cardlv;//level
+    public int CardLv { set { cardlv = value; } }// the server rows' name for the level
     public int hold;
     public Sprite Icon;
 }

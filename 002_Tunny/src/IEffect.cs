@@ -8,6 +8,7 @@ public abstract class IEffect : ICard {
     public void SetCharacterInfo(EffectData _EffectInfo)
     {
         // AOE here must be "True" or "False", unlike the "1" form in ICharacter.
+        SkillType = int.Parse(_EffectInfo.SkillType);
         AOE = bool.Parse(_EffectInfo.AOE);
         Value = int.Parse(_EffectInfo.Value);
         AOERange = float.Parse(_EffectInfo.AOERange);

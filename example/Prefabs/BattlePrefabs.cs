@@ -3,7 +3,6 @@
 // point, the shadow, the castle's coin and the building's boom.
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.UI;
 using static Example.Builder;
 
 namespace Example
@@ -11,11 +10,11 @@ namespace Example
     public static class BattlePrefabs
     {
         /// <summary>The soldier prefabs of Data/AllCard.json (Ann is also ICard's fallback), with the
-        /// height of each skeleton's mesh.</summary>
-        static readonly (string name, float height)[] Soldiers =
+        /// height of each skeleton's mesh and the length of its attack.</summary>
+        static readonly (string name, float height, float attack)[] Soldiers =
         {
-            ("Ann", 1.0f), ("Mage", 1.2f), ("Spear", 1.3f), ("Ninja", 1.1f), ("Sword", 1.3f),
-            ("Axe", 1.4f), ("Gunner", 1.2f), ("DragonKnight", 1.8f), ("Hammer", 1.6f),
+            ("Ann", 1.0f, 1f), ("Mage", 1.2f, 1f), ("Spear", 1.3f, 1f), ("Ninja", 1.1f, 0.8f), ("Sword", 1.3f, 1f),
+            ("Axe", 1.4f, 1f), ("Gunner", 1.2f, 0.8f), ("DragonKnight", 1.8f, 1.2f), ("Hammer", 1.6f, 1.2f),
         };
 
         public static void Register()
@@ -23,7 +22,7 @@ namespace Example
             foreach (var s in Soldiers)
             {
                 var soldier = s;
-                Host.BuildPrefab("Soldier/" + soldier.name, () => Soldier(soldier.name, soldier.height));
+                Host.BuildPrefab("Soldier/" + soldier.name, () => Soldier(soldier.name, soldier.height, soldier.attack));
             }
             Host.BuildPrefab("Skill/WarCry", WarCry);
             Host.BuildPrefab("Card/CardPrefabs", () =>
@@ -55,8 +54,8 @@ namespace Example
             });
         }
 
-        /// <summary>A skeleton starting on its looping Idle; Atk and Die are shorter than a second.</summary>
-        static GameObject Soldier(string name, float height)
+        /// <summary>A skeleton starting on its looping Idle, with its Idle, Walk, Atk and Die lengths.</summary>
+        static GameObject Soldier(string name, float height, float attack)
         {
             GameObject go = Go(name);
             MeshRenderer mesh = Add<MeshRenderer>(go);
@@ -64,8 +63,8 @@ namespace Example
             SkeletonAnimation skeleton = Add<SkeletonAnimation>(go);
             skeleton.AnimationName = "Idle";
             Host.SetAnimationLength(skeleton, "Idle", 1f);
-            Host.SetAnimationLength(skeleton, "Walk", 0.8f);
-            Host.SetAnimationLength(skeleton, "Atk", 0.6f);
+            Host.SetAnimationLength(skeleton, "Walk", 1f);
+            Host.SetAnimationLength(skeleton, "Atk", attack);
             Host.SetAnimationLength(skeleton, "Die", 0.8f);
             return go;
         }
@@ -74,8 +73,7 @@ namespace Example
         static GameObject WarCry()
         {
             GameObject go = Go("WarCry");
-            Skill skill = Add<Skill>(go);
-            skill.SkillType = 1;
+            Add<Skill>(go);
             Host.SetDuration(Add<ParticleSystem>(go), 1.5f);
             Add<EffectOver>(go);
             Add<AttackPos>(Go("AtkPos", go.transform));

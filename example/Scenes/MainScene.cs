@@ -9,12 +9,10 @@ namespace Example
 {
     public static partial class MainScene
     {
-        static MainManager manager;
-
         public static void Build()
         {
             // MainManager's Awake must run before every view's Awake, so it is made first.
-            manager = Add<MainManager>(Go("MainManager"));
+            MainManager manager = Add<MainManager>(Go("MainManager"));
             manager.Gift_Asset = Text("Text/Gift");
             manager.Login_Asset = Text("Text/Login");
             manager.ShopAsset = Text("Text/Shop");
@@ -23,7 +21,7 @@ namespace Example
             for (int i = 0; i < manager.TestSprite.Length; i++) manager.TestSprite[i] = Blank("Card" + i);
 
             Add<DataControl>(Go("DataControl"));
-            EnemyCardListInfo enemy = Add<EnemyCardListInfo>(Go("EnemyCardListInfo"));
+            Add<EnemyCardListInfo>(Go("EnemyCardListInfo"));
             PlayerCardListInfo cards = Add<PlayerCardListInfo>(Go("PlayerCardListInfo"));
 
             GameObject camera = Go("Main Camera");
@@ -74,9 +72,9 @@ namespace Example
             Btn("FightButton", menu, fight.ChageSceneToPlay);
         }
 
-        static Button Open(string name, Transform parent, GameObject panel)
+        static void Open(string name, Transform parent, GameObject panel)
         {
-            return Btn(name, parent, () => panel.SetActive(true));
+            Btn(name, parent, () => panel.SetActive(true));
         }
 
         /// <summary>Inactive panel with its close button "Close".</summary>

@@ -1,7 +1,8 @@
-// Scene 3 "Play": the battle. The camera glides over a field one screen wider than the view (x 0 to
-// 12.8), the player's castle at its left end, the enemy's at its right; each side is on its own
-// layer (soldiers take it from their side) and casts for the other's. The UI (PlaySceneUI.cs) holds
-// the clock, the hand, the energy bar, the pause, speed and camera buttons and the result panel.
+// Scene 3 "Play": the battle. The field is two screens wide: the camera moves between x 0 and 12.8
+// (CameraMoveControl with ScreenNum 1), the player's castle in the left screen, the enemy's in the
+// right one, 17.8 apart. Each side is on its own layer (its soldiers take it over) and casts for the
+// other's. The UI (PlaySceneUI.cs) holds the clock, the hand, the energy bar, the pause, speed and
+// camera buttons and the result panel.
 using UnityEngine;
 using static Example.Builder;
 
@@ -12,7 +13,7 @@ namespace Example
         /// <summary>The sides' layers: the player's soldiers and castle, the enemy's.</summary>
         public const int PlayerLayer = 8, EnemyLayer = 9;
         /// <summary>Where each side's castle stands and where its soldiers come out.</summary>
-        public const float PlayerCastleX = -4.5f, EnemyCastleX = 17.3f, PlayerSpawnX = -3.5f, EnemySpawnX = 16.3f;
+        public const float PlayerCastleX = -2.5f, EnemyCastleX = 15.3f, PlayerSpawnX = -1.5f, EnemySpawnX = 14.3f;
 
         public static void Build()
         {

@@ -1,5 +1,5 @@
 // Stand-in for the publisher's sign-in/billing SDK (DajiaGame): DJBeluga answers every call
-// through the callback the game hands it, at once. Sign-in is a member log-in of the BELUGA_UID
+// through the callback the game hands it (payment on the next frame). Sign-in is a member log-in of the BELUGA_UID
 // setting; Google payment always answers unpaid unless a test's own call set Paid.
 using System;
 using UnityEngine;
@@ -46,11 +46,11 @@ namespace DajiaGame
         public void GooglePayment(string itemId, string base64, string clientId, string clientSecret, string refreshToken,
                                   Action<string, Action> callback, Action action)
         {
-            if (!Paid)
-                callback("{\"response\":1,\"status\":\"unpaid\"}", action);
-            else
-                callback("{\"response\":0,\"status\":\"paid\",\"order\":{\"productId\":\"" + itemId + "\",\"purchaseState\":0},"
-                         + "\"verify_result\":{\"purchaseState\":0,\"consumptionState\":0}}", action);
+            string json = !Paid ? "{\"response\":1,\"status\":\"unpaid\"}"
+                : "{\"response\":0,\"status\":\"paid\",\"order\":{\"productId\":\"" + itemId + "\",\"purchaseState\":0},"
+                  + "\"verify_result\":{\"purchaseState\":0,\"consumptionState\":0}}";
+            // The store answers on a later frame, after the tap that asked, as the SDK's Android callback does.
+            new GameObject("GooglePayment").AddComponent<LaterAnswer>().Answer = () => callback(json, action);
         }
 
         public void fbLoadFriendsList()
@@ -74,5 +74,16 @@ namespace DajiaGame
     /// </summary>
     public class BelugaActivity : MonoBehaviour
     {
+    }
+
+    class LaterAnswer : MonoBehaviour
+    {
+        public Action Answer;
+
+        void Update()
+        {
+            Destroy(gameObject);
+            Answer();
+        }
     }
 }

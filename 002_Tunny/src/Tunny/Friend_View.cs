@@ -238,6 +238,7 @@ namespace Tunny
         {
             LoginFB_Group.SetActive(false);
             FriendList_Group.SetActive(true);
+            StartCoroutine(DBMessage_Control.GetFirends((v) => Add_Friend(v), DBMessage_Control.Uid));
         }
 
         /// <summary>

@@ -186,7 +186,7 @@ namespace Tunny
 					dbmessagecontrol.Uid, int.Parse (Gift_list [Today].CatGold)));
 			}
 
-            PlayerPrefs.SetInt("Date", Today);
+            PlayerPrefs.SetInt("Date", Today + 1);
             PlayerPrefs.SetString("LastTimer", Timer.timer.GetTimeStamp.ToString());
 
             gameObject.SetActive(false);

@@ -17,7 +17,13 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         public static string loadedLevelName => SceneManager.CurrentName;
         public static void LoadLevel(string name) => SceneManager.LoadScene(name);
-        public static void OpenURL(string url) => Console.WriteLine("[OpenURL] " + url);
+        // The browser takes the focus, then the player comes back to the game.
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("[OpenURL] " + url);
+            Engine.Send("OnApplicationFocus", false);
+            Engine.Send("OnApplicationFocus", true);
+        }
 
         internal static void Reset()
         {

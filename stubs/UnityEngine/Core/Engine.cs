@@ -98,6 +98,15 @@ namespace UnityEngine
             catch (Exception ex) { Debug.LogException(ex); }
         }
 
+        // Sends a message with one argument to every running component (OnApplicationFocus).
+        internal static void Send(string name, object arg)
+        {
+            foreach (var go in objects.ToArray())
+                if (Running(go))
+                    foreach (var c in go.components.ToArray())
+                        Call(c, c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { arg.GetType() }, null), arg);
+        }
+
         static bool Running(GameObject go) => go.kind == Kind.Live && !go.destroyed && !go.dying && go.activeInHierarchy;
 
         // Brings every component of the tree to its due state after activation, enabling, parenting or destroying.

@@ -1,0 +1,292 @@
+// Jobs 17 to 20: the fight button, the battle and its two endings, the skill card, pause/speed/camera, and the rules they rest on.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using LitJson;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tunny.Tests
+{
+    public class BattleTests : GameTest
+    {
+        const int Me = 1000006, Rival = 1000007; // the seed's rival is the player nearest in cups
+        GameMessage game;
+
+        /// <summary>A player as the server holds it (or another route's answer, parsed the same way).</summary>
+        static DBPlayerInfo ServerPlayer(int uid, string group = "userinfo", string query = "fn=MemberInfo") =>
+            JsonMapper.ToObject<DBPlayerInfo>(new HttpClient().GetStringAsync(Environment.GetEnvironmentVariable("WWW_SERVER")
+                + "/api/kittygo/" + group + "/?uid=" + uid + "&" + query).Result);
+
+        /// <summary>Main, the fight button, frames until the battle has started (energy 0).</summary>
+        void EnterBattle()
+        {
+            StartToMain();
+            Tap("Canvas/Menu/FightButton");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Play", 10), "Play was not loaded");
+            game = UnityEngine.Object.FindObjectOfType<GameMessage>();
+            Assert.True(RunUntil(() => game.IsStart, 5), "the battle did not start");
+        }
+
+        /// <summary>The hand's playable slots (shown, button on).</summary>
+        static Card[] Hand() => Enumerable.Range(0, 8).Select(i => Host.Find("Hand/Card" + i))
+            .Where(g => g != null && g.GetComponent<Button>().enabled).Select(g => g.GetComponent<Card>()).ToArray();
+
+        /// <summary>Taps the first soldier card in the hand that the energy allows.</summary>
+        void PlaySoldier()
+        {
+            Card card = Hand().FirstOrDefault(c => c.Typ == 0 && c.EN <= game.PlayerA.Energy);
+            if (card != null) Host.Tap(card.gameObject);
+        }
+
+        static Soldier[] Soldiers(int camp) =>
+            UnityEngine.Object.FindObjectsOfType<Soldier>().Where(s => s.Camp == camp && s.CurrentHP > 0).ToArray();
+
+        [Fact]
+        public void FightWithoutFiveEnergyShowsNoEnergyAndStaysInMain()
+        {
+            ServerPlayer(Me, "energy", "fn=UpdEnergyM&energy=27&ts=" + DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+            StartToMain();
+            Tap("Canvas/Menu/FightButton");
+            Host.Run(2);
+            Assert.Equal("Main", Application.loadedLevelName);
+            Assert.Equal(MainManager.Manager.GetLanguage("NoEnergy"), TextOf("Canvas/Dialog/Nevin"));
+            Assert.Null(Host.Find("Canvas/FindEnemy"));
+            Assert.Equal(3, ServerPlayer(Me).Energy);
+        }
+
+        [Fact]
+        public void FightSpendsFiveEnergyAndFacesTheServersRival()
+        {
+            EnterBattle();
+            DBPlayerInfo rival = ServerPlayer(Rival);
+            Assert.Equal(25, ServerPlayer(Me).Energy);
+            Assert.Equal(rival.UserName, TextOf("Canvas/EnemyInfo/Name"));
+            Assert.Equal(rival.Star.ToString(), TextOf("Canvas/EnemyInfo/Star"));
+            Assert.Equal(rival.Cup.ToString(), TextOf("Canvas/EnemyInfo/Cup"));
+            Assert.Equal("Tunny", TextOf("Canvas/PlayerInfo/Name"));
+            Assert.Equal("Lv." + rival.Building_1_Level, Find("PlayerB/Adornment/Building1/Level").GetComponent<TextMesh>().text);
+            Assert.Equal(3, Hand().Length);
+        }
+
+        [Fact]
+        public void CastleFallWinsOnceDemotesTheRivalsBuildingAndPaysCoinsAndCups()
+        {
+            DBPlayerInfo me = ServerPlayer(Me);
+            EnterBattle();
+            for (int t = 0; t < 10; t++) { PlaySoldier(); Host.Run(1); }
+            // Soldiers seldom get past the AI's in a minute, so the castle is brought down by the game's own Hurt.
+            Castle castle = game.PlayerB.MyCastle;
+            castle.Hurt(castle.CurrentHP);
+            castle.Hurt(50); // a fallen castle ends the battle only once
+            Assert.False(game.IsStart);
+            Assert.Equal(castle.MaxHP / 10, castle.DropCoin);
+
+            Transform camera = Camera.main.transform;
+            Host.Run(0.5f);
+            Assert.InRange(camera.position.x, 0.1f, 12.7f); // gliding toward the demoted building
+            TextMesh level = Find("PlayerB/Adornment/Building1/Level").GetComponent<TextMesh>();
+            Assert.True(RunUntil(() => level.text == "Lv.6", 3), "the building did not drop a level");
+            Assert.Equal(12.8f, camera.position.x); // the building at 16.1, as far as the camera goes
+            Assert.NotNull(Host.Find("Boom(Clone)"));
+            Assert.Equal(6, ServerPlayer(Rival).Building_1_Level);
+
+            Assert.True(RunUntil(() => Host.Find("Canvas/Result/ResultGroup") != null, 4), "no result panel");
+            int gold = 1000 + castle.DropCoin + me.Building_1_Level;
+            Assert.Equal("2", TextOf("Canvas/Result/ResultGroup/CupTxt"));
+            Assert.Equal(gold.ToString(), TextOf("Canvas/Result/ResultGroup/GoldTxt"));
+            Assert.NotNull(Host.Find("Canvas/Result/ResultGroup/WinStar"));
+
+            Tap("Canvas/Result/ResultGroup/BackButton");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Main", 5));
+            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/GoldCoin/GoldCoin_te") == (me.GoldCoin + gold).ToString(), 5));
+            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/Cup/Cup_te") == (me.Cup + 2).ToString(), 5));
+            DBPlayerInfo after = ServerPlayer(Me);
+            Assert.Equal(me.GoldCoin + gold, after.GoldCoin);
+            Assert.Equal(me.Cup + 2, after.Cup);
+            Assert.Equal(me.Steal + 1, after.Steal);
+            Assert.Equal(after.Steal + "/10 FREQ", MainManager.Manager.Revenge_te.text);
+        }
+
+        [Fact]
+        public void TimeOutGivesTheBattleToTheSideWithMoreCastleHp()
+        {
+            DBPlayerInfo me = ServerPlayer(Me);
+            EnterBattle();
+            string strat = Environment.GetEnvironmentVariable("STRAT") ?? "a";
+            for (int t = 0; t < 70 * 60 && game.IsStart; t++) {
+                if (strat == "a") { if (t % 60 == 0) PlaySoldier(); }
+                else if (strat == "b") { if (game.PlayerA.Energy >= 10) { var c = Hand().Where(k => k.Typ == 0).OrderByDescending(k => k.EN).FirstOrDefault(); if (c != null) Host.Tap(c.gameObject); } }
+                else if (strat == "c") { var c = Hand().Where(k => k.Typ == 0 && k.EN <= game.PlayerA.Energy).OrderByDescending(k => k.EN).FirstOrDefault(); if (c != null && (game.PlayerA.Energy >= 7 || c.EN == Hand().Where(k => k.Typ == 0).Max(k => k.EN))) Host.Tap(c.gameObject); }
+                else if (strat == "d") { PlaySoldier(); }
+                Host.Frame(); }
+            Assert.False(game.IsStart);
+            System.IO.File.AppendAllText("/tmp/tc/log", "END " + game.Time_Text.text + " A " + game.PlayerA.MyCastle.CurrentHP + " B " + game.PlayerB.MyCastle.CurrentHP + "\n");
+            Assert.Equal("0:00", game.Time_Text.text);
+            bool won = game.PlayerA.MyCastle.CurrentHP > game.PlayerB.MyCastle.CurrentHP;
+            int cups = won ? 2 : -1, gold = won ? 1000 : 500;
+            Host.Run(0.1f);
+            System.IO.File.AppendAllText("/tmp/tc/log", "DBG A " + game.PlayerA.MyCastle.CurrentHP + " B " + game.PlayerB.MyCastle.CurrentHP + " " + game.Result.ResultGroup.activeSelf + " " + game.Result.ResultGroup.activeInHierarchy + " " + game.Result.CupTxt.text + "\n");
+            Assert.Equal(cups.ToString(), TextOf("Canvas/Result/ResultGroup/CupTxt"));
+            Assert.Equal(gold.ToString(), TextOf("Canvas/Result/ResultGroup/GoldTxt"));
+            Assert.NotNull(Host.Find(won ? "Canvas/Result/ResultGroup/Win" : "Canvas/Result/ResultGroup/Lose"));
+
+            Tap("Canvas/Result/ResultGroup/BackButton");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Main", 5));
+            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/GoldCoin/GoldCoin_te") == (me.GoldCoin + gold).ToString(), 5));
+            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/Cup/Cup_te") == (me.Cup + cups).ToString(), 5));
+            DBPlayerInfo after = ServerPlayer(Me);
+            Assert.Equal(me.GoldCoin + gold, after.GoldCoin);
+            Assert.Equal(me.Cup + cups, after.Cup);
+            Assert.Equal(after.Steal + "/10 FREQ", MainManager.Manager.Revenge_te.text);
+        }
+
+        [Fact]
+        public void SkillCardBuffsTheSidesSoldiersForTenBattleSecondsThenResetsThem()
+        {
+            EnterBattle();
+            Card skill = null;
+            Assert.True(RunUntil(() =>
+            {
+                skill = Hand().FirstOrDefault(c => c.Typ == 1);
+                if (skill != null && Soldiers(0).Length > 0) return game.PlayerA.Energy >= skill.EN;
+                PlaySoldier();
+                return false;
+            }, 50), "the skill card never came with a soldier on the field");
+            Tap("Canvas/SpeedButton"); // twice the speed: the ten seconds pass in five
+            Soldier[] mine = Soldiers(0);
+            int[] ad = mine.Select(s => s.AD).ToArray();
+            float energy = game.PlayerA.Energy;
+            Host.Tap(skill.gameObject);
+            Assert.Equal(energy - skill.EN, game.PlayerA.Energy);
+            Assert.All(mine, s => Assert.NotNull(s.GetComponent<Buff>()));
+            Assert.All(mine.Select((s, i) => s.AD - ad[i]), gain => Assert.True(gain > 0));
+            Assert.All(Soldiers(1), s => Assert.Null(s.GetComponent<Buff>()));
+
+            Host.Run(4.8f);
+            Assert.All(mine.Where(s => s != null && s.CurrentHP > 0), s => Assert.NotNull(s.GetComponent<Buff>()));
+            Host.Run(0.4f);
+            for (int i = 0; i < mine.Length; i++)
+            {
+                if (mine[i] == null || mine[i].CurrentHP <= 0) continue;
+                Assert.Null(mine[i].GetComponent<Buff>());
+                Assert.Equal(ad[i], mine[i].AD);
+            }
+        }
+
+        [Fact]
+        public void PauseSpeedAndCameraButtons()
+        {
+            EnterBattle();
+            Assert.True(RunUntil(() => { PlaySoldier(); return Soldiers(0).Length > 0; }, 10));
+            Host.Run(1);
+            Soldier soldier = Soldiers(0)[0];
+
+            Tap("Canvas/PauseButton");
+            Assert.Equal("Play", TextOf("Canvas/PauseButton/Text"));
+            string clock = game.Time_Text.text;
+            float energy = game.PlayerA.Energy, x = soldier.transform.position.x;
+            Host.Run(2);
+            Assert.Equal(clock, game.Time_Text.text);
+            Assert.Equal(energy, game.PlayerA.Energy);
+            Assert.Equal(x, soldier.transform.position.x);
+            Assert.Equal(0, soldier.GetComponent<SkeletonAnimation>().timeScale);
+            Tap("Canvas/PauseButton");
+            Assert.Equal("Pause", TextOf("Canvas/PauseButton/Text"));
+
+            Tap("Canvas/SpeedButton");
+            Assert.Equal("2倍速度", TextOf("Canvas/Speed"));
+            float left = game.GetTime;
+            Host.Run(1);
+            Assert.Equal(left - 2, game.GetTime, 1);
+            Tap("Canvas/NormalSpeedButton");
+            Assert.Equal("1倍速度", TextOf("Canvas/Speed"));
+            left = game.GetTime;
+            Host.Run(1);
+            Assert.Equal(left - 1, game.GetTime, 1);
+
+            Transform camera = Camera.main.transform;
+            Tap("Canvas/CameraRight");
+            Host.Run(0.5f);
+            Assert.InRange(camera.position.x, 0.1f, 12.7f);
+            Host.Run(0.6f);
+            Assert.Equal(12.8f, camera.position.x, 3);
+            Tap("Canvas/CameraLeft");
+            Host.Run(1.1f);
+            Assert.Equal(0f, camera.position.x, 3);
+        }
+
+        [Fact]
+        public void EnergyFillsOneASecondToTenAndACardPlaysOnlyWhenItAllows()
+        {
+            EnterBattle();
+            Assert.Equal(0, game.PlayerA.Energy);
+            Card first = Hand()[0];
+            Host.Tap(first.gameObject);
+            Assert.Empty(Soldiers(0));
+            Assert.Equal(3, Hand().Length);
+
+            // One a second, the remainder dropped at each step: 61 frames of 1/60 s each.
+            Host.Run(1.05f);
+            Assert.Equal(1, game.PlayerA.Energy);
+            Host.Run(4.15f);
+            Assert.Equal(5, game.PlayerA.Energy);
+            Host.Run(8);
+            Assert.Equal(10, game.PlayerA.Energy);
+            Assert.Equal(1, Find("Canvas/EnergyBar").GetComponent<Image>().fillAmount);
+            Assert.NotNull(Host.Find("Canvas/EnergyBar/EnergyFlash"));
+
+            Card card = Hand().First(c => c.Typ == 0);
+            Host.Tap(card.gameObject);
+            Assert.Equal(10 - card.EN, game.PlayerA.Energy);
+            Soldier soldier = Assert.Single(Soldiers(0));
+            Assert.Equal(card.ID, soldier.ID);
+            Assert.Equal(game.PlayerA.Pos.x, soldier.transform.position.x);
+            Host.Run(1);
+            Assert.Equal(card.EN <= 1 ? 11 - card.EN : 10 - card.EN + 1, game.PlayerA.Energy);
+            Assert.Null(Host.Find("Hand/" + card.name));
+            Assert.Equal(3, Hand().Length);
+            Assert.NotNull(Host.Find("Hand/Card3")); // the next card took the played one's place
+        }
+
+        [Fact]
+        public void ASoldierHitsAtFortyFivePercentOfItsSwing()
+        {
+            EnterBattle();
+            var hp = new Dictionary<UnityEngine.Object, int>();
+            // HP the enemy side lost since the last call: only the player's soldiers hit it.
+            Func<int> lost = () =>
+            {
+                int d = 0;
+                foreach (Component c in Soldiers(1).Cast<Component>().Append(game.PlayerB.MyCastle))
+                {
+                    int now = c is Castle k ? k.CurrentHP : ((Soldier)c).CurrentHP;
+                    if (hp.TryGetValue(c, out int was)) d += was - now;
+                    hp[c] = now;
+                }
+                return d;
+            };
+            int hits = 0;
+            for (int f = 0; f < 60 * 45 && game.IsStart; f++)
+            {
+                PlaySoldier();
+                lost();
+                Host.Frame();
+                if (lost() <= 0) continue;
+                hits++;
+                // Some soldier of the player's is in its swing, just past 45 % of it.
+                Assert.Contains(Soldiers(0).Concat(UnityEngine.Object.FindObjectsOfType<Soldier>().Where(s => s.Camp == 0)), s =>
+                {
+                    SkeletonAnimation anim = s.GetComponent<SkeletonAnimation>();
+                    Spine.TrackEntry swing = anim.state.GetCurrent(0);
+                    float done = swing.time / swing.EndTime, frame = anim.timeScale / 60 / swing.EndTime;
+                    return anim.AnimationName == "Atk" && done >= 0.45f && done < 0.45f + 2 * frame;
+                });
+            }
+            Assert.True(hits >= 3, "only " + hits + " hits");
+        }
+    }
+}
