@@ -115,6 +115,9 @@ namespace Tunny.Tests
         public void TimeOutGivesTheBattleToTheSideWithMoreCastleHp()
         {
             DBPlayerInfo me = ServerPlayer(Me);
+            string deck = Environment.GetEnvironmentVariable("DECK") ?? "3";
+            PlayerPrefs.SetString("FigthCardListString0", string.Join("_", Enumerable.Repeat(deck, 8)));
+            ServerPlayer(Rival, "formation", "fn=UpdFormation&format=" + string.Join("_", Enumerable.Repeat(Environment.GetEnvironmentVariable("RDECK") ?? "3", 8)));
             EnterBattle();
             string strat = Environment.GetEnvironmentVariable("STRAT") ?? "a";
             for (int t = 0; t < 70 * 60 && game.IsStart; t++) {
@@ -122,7 +125,9 @@ namespace Tunny.Tests
                 else if (strat == "b") { if (game.PlayerA.Energy >= 10) { var c = Hand().Where(k => k.Typ == 0).OrderByDescending(k => k.EN).FirstOrDefault(); if (c != null) Host.Tap(c.gameObject); } }
                 else if (strat == "c") { var c = Hand().Where(k => k.Typ == 0 && k.EN <= game.PlayerA.Energy).OrderByDescending(k => k.EN).FirstOrDefault(); if (c != null && (game.PlayerA.Energy >= 7 || c.EN == Hand().Where(k => k.Typ == 0).Max(k => k.EN))) Host.Tap(c.gameObject); }
                 else if (strat == "d") { PlaySoldier(); }
-                Host.Frame(); }
+                else if (strat == "m") { if (Soldiers(1).Length > Soldiers(0).Length) PlaySoldier(); }
+                Host.Frame();
+                if (t % 300 == 0) System.IO.File.AppendAllText("/tmp/tc/log", t/60 + " E" + game.PlayerA.Energy + "/" + game.PlayerB.Energy + " A" + game.PlayerA.MyCastle.CurrentHP + " B" + game.PlayerB.MyCastle.CurrentHP + " " + string.Join(",", UnityEngine.Object.FindObjectsOfType<Soldier>().Select(s => s.name + "#" + s.ID + ":" + s.transform.position.x.ToString("0.0") + ":" + s.CurrentHP + ":" + s.BehaviorStatus)) + "\n"); }
             Assert.False(game.IsStart);
             System.IO.File.AppendAllText("/tmp/tc/log", "END " + game.Time_Text.text + " A " + game.PlayerA.MyCastle.CurrentHP + " B " + game.PlayerB.MyCastle.CurrentHP + "\n");
             Assert.Equal("0:00", game.Time_Text.text);

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Example.Builder;
+using Object = UnityEngine.Object;
 
 namespace Tunny.Tests
 {
@@ -18,6 +19,8 @@ namespace Tunny.Tests
         /// <summary>A route of the game server, asked for the seeded player.</summary>
         static string Ask(string group, string query) => new HttpClient().GetStringAsync(Environment.GetEnvironmentVariable("WWW_SERVER")
             + "/api/kittygo/" + group + "/?uid=1000006&" + query).Result;
+
+        static Soldier[] Enemies() => Object.FindObjectsOfType<Soldier>().Where(s => s.Camp == 1).ToArray();
 
         static DBPlayerInfo ServerPlayer() => JsonMapper.ToObject<DBPlayerInfo>(Ask("userinfo", "fn=MemberInfo"));
 
@@ -168,7 +171,7 @@ namespace Tunny.Tests
             Host.Run(1);
             Assert.InRange(Find("Canvas/FindEnemy/Spinner").transform.rotation.eulerAngles.z, 33f, 39f);
             Assert.True(RunUntil(() => Application.loadedLevelName == "Play", 10), "Play was not loaded");
-            GameMessage game = UnityEngine.Object.FindObjectOfType<GameMessage>();
+            GameMessage game = Object.FindObjectOfType<GameMessage>();
             Assert.True(RunUntil(() => game.IsStart, 5), "the battle did not start");
 
             // The energy bar fills a tenth per energy point and flashes when full.
@@ -181,11 +184,10 @@ namespace Tunny.Tests
             Assert.Equal(1f, Find("Canvas/EnergyBar").GetComponent<Image>().fillAmount);
             Find("Canvas/EnergyBar/EnergyFlash");
 
-            // A full-energy AI has sent soldiers: an area hit from the player's side hurts them, and their HP bar and flash show it.
-            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<Soldier>().Any(s => s.Camp == 1), 2), "the AI sent no soldier");
+            // The AI, at full energy, sends soldiers: an area hit from the player's side hurts them; HP bar and flash show it.
+            Assert.True(RunUntil(() => Enemies().Length > 0, 2), "the AI sent no soldier");
             Host.Run(1); // a card of ID 1 sends three, 0.3 s apart
-            Soldier target = UnityEngine.Object.FindObjectsOfType<Soldier>().First(s => s.Camp == 1);
-            Func<int> enemyHP = () => UnityEngine.Object.FindObjectsOfType<Soldier>().Where(s => s.Camp == 1).Sum(s => s.CurrentHP);
+            Soldier target = Enemies()[0];
             GameObject area = Go("Area");
             area.transform.position = target.transform.position;
             DamgeObject damage = Add<DamgeObject>(area);
@@ -193,7 +195,7 @@ namespace Tunny.Tests
             damage.PlayerLayer = 1 << Example.PlayScene.PlayerLayer;
             damage.EnemyLayer = 1 << Example.PlayScene.EnemyLayer;
             damage.setDamgeInfo(game.PlayerA, 2, 40);
-            int before = target.CurrentHP, total = enemyHP();
+            int before = target.CurrentHP;
             damage.Damge();
             Assert.Equal(before - 40, target.CurrentHP);
             Assert.False(damage.enabled);
@@ -203,15 +205,15 @@ namespace Tunny.Tests
             Host.Run(0.2f);
             Assert.Equal((1f, 1f, 1f, 1f), (mesh.material.color.r, mesh.material.color.g, mesh.material.color.b, mesh.material.color.a));
             Assert.Equal(8f * target.CurrentHP / target.HP, target.HP_Display.transform.GetChild(0).localScale.x, 3);
-            // Range 0 is a single hit of radius 1 (the first collider, soldier or not: so away from the castle), and the object stays on.
+            // Range 0: one hit of radius 1 on the first collider, soldier or not (so away from the castle); it stays on.
             Transform castle = game.PlayerB.MyCastle.transform;
             Assert.True(RunUntil(() => castle.position.x - target.transform.position.x > 3f, 5), "the soldier did not walk off");
             area.transform.position = target.transform.position;
             damage.enabled = true;
             damage.setDamgeInfo(game.PlayerA, 0, 40);
-            total = enemyHP();
+            int total = Enemies().Sum(s => s.CurrentHP);
             damage.Damge();
-            Assert.Equal((total - 40, 1f, true), (enemyHP(), damage.DamgeCollider.radius, damage.enabled));
+            Assert.Equal((total - 40, 1f, true), (Enemies().Sum(s => s.CurrentHP), damage.DamgeCollider.radius, damage.enabled));
 
             // Castle damage knocks out a coin per 10 HP: each flies up, fades and is gone after 1.75 s.
             game.PlayerB.MyCastle.Hurt(25);
@@ -228,7 +230,7 @@ namespace Tunny.Tests
 
             // A demoted building booms for half its 0.8 s clip; a skill's particles remove it when they end.
             game.PlayerB.Adornment_Control.Demote(0);
-            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Skill/WarCry"));
+            Object.Instantiate(Resources.Load<GameObject>("Skill/WarCry"));
             Host.Run(0.3f);
             Find("Boom(Clone)");
             Host.Run(0.2f);

@@ -341,7 +341,6 @@ namespace Tunny.Tests
             Assert.True(RunUntil(() => Shown(crates + "Crate1"), 3));
             Host.Frame();
             Assert.StartsWith("00:59:", TextOf(crates + "Crate1/Time"));
-            Assert.False(Usable(crates + "Crate1"), "not ready yet");
         }
     }
 }

@@ -147,7 +147,7 @@ public class MainCardClass : MonoBehaviour {
         CardList_View.AllCardList[tempMainCardData.Index].gameObject.SetActive(true);
         CardList_View.SaveFigthCardList();
 
-        tempOut.RemoveCardSelect();
+        tempOut.OverDrageMode();
 
         CardList_View.IsChange = true;
     }

@@ -36,7 +36,7 @@ public class test : MonoBehaviour {
 				if (listB[i] == listA[j]) { listB[i] = -1; }
 			}
 		}
-		for (int i = 0; i < listB.Count; i++)
+		while (listB.Contains(-1))
 		{
 			listB.Remove(-1);
 		}

@@ -144,7 +144,7 @@ namespace Example
         {
             GameObject go = Panel("Steal_View", canvas, null);
             Steal_View view = Add<Steal_View>(go);
-            view.MeshPro_Te = Tmp("StealTitle", go.transform, "StealTitle", "VariableLa");
+            view.MeshPro_Te = Tmp("StealTitle", go.transform, "選擇偷竊對象", "VariableLa");
             view.NO_Slect = Blank("NoSelect");
             for (int i = 1; i <= 3; i++)
             {
