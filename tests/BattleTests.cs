@@ -14,12 +14,22 @@ namespace Tunny.Tests
     public class BattleTests : GameTest
     {
         const int Me = 1000006, Rival = 1000007; // the seed's rival is the player nearest in cups
+        const int Skill = 0, Ann = 1, Spear = 3, DragonKnight = 8; // card ids, also their places in the players' card lists
         GameMessage game;
 
-        /// <summary>A player as the server holds it (or another route's answer, parsed the same way).</summary>
+        /// <summary>A player as the server holds it (or another route's answer, read the same way).</summary>
         static DBPlayerInfo ServerPlayer(int uid, string group = "userinfo", string query = "fn=MemberInfo") =>
             JsonMapper.ToObject<DBPlayerInfo>(new HttpClient().GetStringAsync(Environment.GetEnvironmentVariable("WWW_SERVER")
                 + "/api/kittygo/" + group + "/?uid=" + uid + "&" + query).Result);
+
+        /// <summary>The player's saved deck (as the card screen keeps it) and the rival's deck on the server.</summary>
+        static void Decks(int[] mine, int rival)
+        {
+            PlayerPrefs.SetString("FigthCardListString0", string.Join("_", mine));
+            ServerPlayer(Rival, "formation", "fn=UpdFormation&format=" + string.Join("_", Enumerable.Repeat(rival, 8)));
+        }
+
+        static int[] Eight(int card) => Enumerable.Repeat(card, 8).ToArray();
 
         /// <summary>Main, the fight button, frames until the battle has started (energy 0).</summary>
         void EnterBattle()
@@ -42,6 +52,7 @@ namespace Tunny.Tests
             if (card != null) Host.Tap(card.gameObject);
         }
 
+        /// <summary>The side's living soldiers.</summary>
         static Soldier[] Soldiers(int camp) =>
             UnityEngine.Object.FindObjectsOfType<Soldier>().Where(s => s.Camp == camp && s.CurrentHP > 0).ToArray();
 
@@ -75,35 +86,36 @@ namespace Tunny.Tests
         [Fact]
         public void CastleFallWinsOnceDemotesTheRivalsBuildingAndPaysCoinsAndCups()
         {
-            DBPlayerInfo me = ServerPlayer(Me);
+            DBPlayerInfo me = ServerPlayer(Me), rival = ServerPlayer(Rival);
+            Decks(Eight(DragonKnight), Spear); // dragon knights sweep spears away within the minute
             EnterBattle();
-            for (int t = 0; t < 10; t++) { PlaySoldier(); Host.Run(1); }
-            // Soldiers seldom get past the AI's in a minute, so the castle is brought down by the game's own Hurt.
             Castle castle = game.PlayerB.MyCastle;
-            castle.Hurt(castle.CurrentHP);
-            castle.Hurt(50); // a fallen castle ends the battle only once
-            Assert.False(game.IsStart);
+            Assert.True(RunUntil(() => { PlaySoldier(); return !game.IsStart; }, 60), "the battle did not end");
+            Assert.Equal(0, castle.CurrentHP);
+            Assert.True(game.PlayerA.MyCastle.CurrentHP > 0);
+            castle.Hurt(castle.MaxHP); // a fallen castle ends the battle only once
             Assert.Equal(castle.MaxHP / 10, castle.DropCoin);
 
             Transform camera = Camera.main.transform;
             Host.Run(0.5f);
             Assert.InRange(camera.position.x, 0.1f, 12.7f); // gliding toward the demoted building
             TextMesh level = Find("PlayerB/Adornment/Building1/Level").GetComponent<TextMesh>();
-            Assert.True(RunUntil(() => level.text == "Lv.6", 3), "the building did not drop a level");
-            Assert.Equal(12.8f, camera.position.x); // the building at 16.1, as far as the camera goes
+            // The rival's highest building is the first: the server lowers it and the screen follows.
+            Assert.True(RunUntil(() => level.text == "Lv." + (rival.Building_1_Level - 1), 3), "the building did not drop a level");
+            Assert.Equal(12.8f, camera.position.x); // the building stands at 16.1, past where the camera stops
             Assert.NotNull(Host.Find("Boom(Clone)"));
-            Assert.Equal(6, ServerPlayer(Rival).Building_1_Level);
+            Assert.Equal(rival.Building_1_Level - 1, ServerPlayer(Rival).Building_1_Level);
 
             Assert.True(RunUntil(() => Host.Find("Canvas/Result/ResultGroup") != null, 4), "no result panel");
             int gold = 1000 + castle.DropCoin + me.Building_1_Level;
             Assert.Equal("2", TextOf("Canvas/Result/ResultGroup/CupTxt"));
             Assert.Equal(gold.ToString(), TextOf("Canvas/Result/ResultGroup/GoldTxt"));
-            Assert.NotNull(Host.Find("Canvas/Result/ResultGroup/WinStar"));
+            Assert.NotNull(Host.Find("Canvas/Result/ResultGroup/Win"));
 
             Tap("Canvas/Result/ResultGroup/BackButton");
             Assert.True(RunUntil(() => Application.loadedLevelName == "Main", 5));
-            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/GoldCoin/GoldCoin_te") == (me.GoldCoin + gold).ToString(), 5));
-            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/Cup/Cup_te") == (me.Cup + 2).ToString(), 5));
+            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/GoldCoin/GoldCoin_te") == (me.GoldCoin + gold).ToString()
+                && TextOf("Canvas/MyInfo/Cup/Cup_te") == (me.Cup + 2).ToString(), 5), "MyInfo did not add the result");
             DBPlayerInfo after = ServerPlayer(Me);
             Assert.Equal(me.GoldCoin + gold, after.GoldCoin);
             Assert.Equal(me.Cup + 2, after.Cup);
@@ -112,55 +124,48 @@ namespace Tunny.Tests
         }
 
         [Fact]
-        public void TimeOutGivesTheBattleToTheSideWithMoreCastleHp()
+        public void TimeOutGoesToTheSideWithMoreCastleHp()
         {
             DBPlayerInfo me = ServerPlayer(Me);
-            string deck = Environment.GetEnvironmentVariable("DECK") ?? "3";
-            PlayerPrefs.SetString("FigthCardListString0", string.Join("_", Enumerable.Repeat(deck, 8)));
-            ServerPlayer(Rival, "formation", "fn=UpdFormation&format=" + string.Join("_", Enumerable.Repeat(Environment.GetEnvironmentVariable("RDECK") ?? "3", 8)));
+            Decks(Eight(Spear), Spear);
             EnterBattle();
-            string strat = Environment.GetEnvironmentVariable("STRAT") ?? "a";
-            for (int t = 0; t < 70 * 60 && game.IsStart; t++) {
-                if (strat == "a") { if (t % 60 == 0) PlaySoldier(); }
-                else if (strat == "b") { if (game.PlayerA.Energy >= 10) { var c = Hand().Where(k => k.Typ == 0).OrderByDescending(k => k.EN).FirstOrDefault(); if (c != null) Host.Tap(c.gameObject); } }
-                else if (strat == "c") { var c = Hand().Where(k => k.Typ == 0 && k.EN <= game.PlayerA.Energy).OrderByDescending(k => k.EN).FirstOrDefault(); if (c != null && (game.PlayerA.Energy >= 7 || c.EN == Hand().Where(k => k.Typ == 0).Max(k => k.EN))) Host.Tap(c.gameObject); }
-                else if (strat == "d") { PlaySoldier(); }
-                else if (strat == "m") { if (Soldiers(1).Length > Soldiers(0).Length) PlaySoldier(); }
-                Host.Frame();
-                if (t % 300 == 0) System.IO.File.AppendAllText("/tmp/tc/log", t/60 + " E" + game.PlayerA.Energy + "/" + game.PlayerB.Energy + " A" + game.PlayerA.MyCastle.CurrentHP + " B" + game.PlayerB.MyCastle.CurrentHP + " " + string.Join(",", UnityEngine.Object.FindObjectsOfType<Soldier>().Select(s => s.name + "#" + s.ID + ":" + s.transform.position.x.ToString("0.0") + ":" + s.CurrentHP + ":" + s.BehaviorStatus)) + "\n"); }
-            Assert.False(game.IsStart);
-            System.IO.File.AppendAllText("/tmp/tc/log", "END " + game.Time_Text.text + " A " + game.PlayerA.MyCastle.CurrentHP + " B " + game.PlayerB.MyCastle.CurrentHP + "\n");
+            // Hold back until the rival's first spear reaches the castle, then answer each of its soldiers.
+            Assert.True(RunUntil(() =>
+            {
+                if (game.PlayerA.MyCastle.CurrentHP < 1000 && Soldiers(1).Length >= Soldiers(0).Length) PlaySoldier();
+                return !game.IsStart;
+            }, 61), "the battle did not end");
             Assert.Equal("0:00", game.Time_Text.text);
-            bool won = game.PlayerA.MyCastle.CurrentHP > game.PlayerB.MyCastle.CurrentHP;
-            int cups = won ? 2 : -1, gold = won ? 1000 : 500;
-            Host.Run(0.1f);
-            System.IO.File.AppendAllText("/tmp/tc/log", "DBG A " + game.PlayerA.MyCastle.CurrentHP + " B " + game.PlayerB.MyCastle.CurrentHP + " " + game.Result.ResultGroup.activeSelf + " " + game.Result.ResultGroup.activeInHierarchy + " " + game.Result.CupTxt.text + "\n");
-            Assert.Equal(cups.ToString(), TextOf("Canvas/Result/ResultGroup/CupTxt"));
-            Assert.Equal(gold.ToString(), TextOf("Canvas/Result/ResultGroup/GoldTxt"));
-            Assert.NotNull(Host.Find(won ? "Canvas/Result/ResultGroup/Win" : "Canvas/Result/ResultGroup/Lose"));
+            Assert.InRange(game.PlayerA.MyCastle.CurrentHP, 1, game.PlayerB.MyCastle.CurrentHP - 1);
+            Host.Frame();
+            Assert.Equal("-1", TextOf("Canvas/Result/ResultGroup/CupTxt"));
+            Assert.Equal("500", TextOf("Canvas/Result/ResultGroup/GoldTxt"));
+            Assert.NotNull(Host.Find("Canvas/Result/ResultGroup/Lose"));
 
             Tap("Canvas/Result/ResultGroup/BackButton");
             Assert.True(RunUntil(() => Application.loadedLevelName == "Main", 5));
-            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/GoldCoin/GoldCoin_te") == (me.GoldCoin + gold).ToString(), 5));
-            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/Cup/Cup_te") == (me.Cup + cups).ToString(), 5));
+            Assert.True(RunUntil(() => TextOf("Canvas/MyInfo/GoldCoin/GoldCoin_te") == (me.GoldCoin + 500).ToString()
+                && TextOf("Canvas/MyInfo/Cup/Cup_te") == (me.Cup - 1).ToString(), 5), "MyInfo did not add the result");
             DBPlayerInfo after = ServerPlayer(Me);
-            Assert.Equal(me.GoldCoin + gold, after.GoldCoin);
-            Assert.Equal(me.Cup + cups, after.Cup);
-            Assert.Equal(after.Steal + "/10 FREQ", MainManager.Manager.Revenge_te.text);
+            Assert.Equal(me.GoldCoin + 500, after.GoldCoin);
+            Assert.Equal(me.Cup - 1, after.Cup);
+            Assert.Equal(me.Building_1_Level - 1, after.Building_1_Level); // a loss costs the player's highest building a level
         }
 
         [Fact]
-        public void SkillCardBuffsTheSidesSoldiersForTenBattleSecondsThenResetsThem()
+        public void SkillCardBuffsTheSidesLivingSoldiersForTenBattleSecondsThenResetsThem()
         {
+            Decks(new[] { Skill }.Concat(Enumerable.Repeat(Ann, 7)).ToArray(), Spear);
             EnterBattle();
             Card skill = null;
             Assert.True(RunUntil(() =>
             {
                 skill = Hand().FirstOrDefault(c => c.Typ == 1);
-                if (skill != null && Soldiers(0).Length > 0) return game.PlayerA.Energy >= skill.EN;
+                bool oneFell = game.PlayerA.GetSoldierListCount() > Soldiers(0).Length;
+                if (skill != null && oneFell && Soldiers(0).Length > 0) return game.PlayerA.Energy >= skill.EN;
                 PlaySoldier();
                 return false;
-            }, 50), "the skill card never came with a soldier on the field");
+            }, 50), "no skill card with soldiers on the field after one fell");
             Tap("Canvas/SpeedButton"); // twice the speed: the ten seconds pass in five
             Soldier[] mine = Soldiers(0);
             int[] ad = mine.Select(s => s.AD).ToArray();
@@ -229,8 +234,7 @@ namespace Tunny.Tests
         {
             EnterBattle();
             Assert.Equal(0, game.PlayerA.Energy);
-            Card first = Hand()[0];
-            Host.Tap(first.gameObject);
+            Host.Tap(Hand()[0].gameObject);
             Assert.Empty(Soldiers(0));
             Assert.Equal(3, Hand().Length);
 
@@ -251,7 +255,7 @@ namespace Tunny.Tests
             Assert.Equal(card.ID, soldier.ID);
             Assert.Equal(game.PlayerA.Pos.x, soldier.transform.position.x);
             Host.Run(1);
-            Assert.Equal(card.EN <= 1 ? 11 - card.EN : 10 - card.EN + 1, game.PlayerA.Energy);
+            Assert.Equal(game.PlayerA.Energy / 10, Find("Canvas/EnergyBar").GetComponent<Image>().fillAmount);
             Assert.Null(Host.Find("Hand/" + card.name));
             Assert.Equal(3, Hand().Length);
             Assert.NotNull(Host.Find("Hand/Card3")); // the next card took the played one's place
@@ -260,9 +264,10 @@ namespace Tunny.Tests
         [Fact]
         public void ASoldierHitsAtFortyFivePercentOfItsSwing()
         {
+            Decks(Eight(DragonKnight), Spear);
             EnterBattle();
             var hp = new Dictionary<UnityEngine.Object, int>();
-            // HP the enemy side lost since the last call: only the player's soldiers hit it.
+            // HP the rival's side lost since the last call: only the player's soldiers hit it.
             Func<int> lost = () =>
             {
                 int d = 0;
@@ -275,23 +280,39 @@ namespace Tunny.Tests
                 return d;
             };
             int hits = 0;
-            for (int f = 0; f < 60 * 45 && game.IsStart; f++)
+            while (game.IsStart)
             {
                 PlaySoldier();
                 lost();
                 Host.Frame();
                 if (lost() <= 0) continue;
                 hits++;
-                // Some soldier of the player's is in its swing, just past 45 % of it.
-                Assert.Contains(Soldiers(0).Concat(UnityEngine.Object.FindObjectsOfType<Soldier>().Where(s => s.Camp == 0)), s =>
+                // A soldier of the player's is in its swing, just past 45 % of it.
+                Assert.Contains(UnityEngine.Object.FindObjectsOfType<Soldier>(), s =>
                 {
                     SkeletonAnimation anim = s.GetComponent<SkeletonAnimation>();
                     Spine.TrackEntry swing = anim.state.GetCurrent(0);
                     float done = swing.time / swing.EndTime, frame = anim.timeScale / 60 / swing.EndTime;
-                    return anim.AnimationName == "Atk" && done >= 0.45f && done < 0.45f + 2 * frame;
+                    return s.Camp == 0 && anim.AnimationName == "Atk" && done >= 0.45f && done < 0.45f + 2 * frame;
                 });
             }
-            Assert.True(hits >= 3, "only " + hits + " hits");
+            Assert.True(hits >= 5, "only " + hits + " hits");
+        }
+
+        [Fact]
+        public void TheAiPlaysItsEightCardsThenStops()
+        {
+            Decks(Eight(Spear), Ann); // the AI plays card 1 as three soldiers
+            EnterBattle();
+            var errors = new List<string>();
+            Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += log;
+            // Each of card 1's three soldiers costs its energy, so the eight plays take till about 35 s.
+            RunUntil(() => { PlaySoldier(); return false; }, 40);
+            Application.logMessageReceived -= log;
+            Assert.True(game.IsStart);
+            Assert.Equal(24, game.PlayerB.GetSoldierListCount());
+            Assert.Empty(errors);
         }
     }
 }

@@ -77,6 +77,6 @@ public class AIControl : MonoBehaviour {
         yield return new WaitForSeconds(0.3f);
         print("連續出三張.ID:" + EnemyCard.Name);
         Soldier_Generator.SpwanSoldier(Player_Message, EnemyCard);
-        enabled = true;
+        enabled = CardNum < 8;
     }
 }

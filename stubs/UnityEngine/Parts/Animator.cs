@@ -24,7 +24,6 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) => (bools ??= new Dictionary<string, bool>())[name] = value;
-        public bool GetBool(string name) => bools != null && bools.TryGetValue(name, out bool v) && v;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(current, lengths.Of(current));
 
