@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using Spine.Unity;
 using UnityEngine;
@@ -17,16 +16,11 @@ namespace Tunny.Tests
         const int Skill = 0, Ann = 1, Spear = 3, DragonKnight = 8; // card ids, also their places in the players' card lists
         GameMessage game;
 
-        /// <summary>A player as the server holds it (or another route's answer, read the same way).</summary>
-        static DBPlayerInfo ServerPlayer(int uid, string group = "userinfo", string query = "fn=MemberInfo") =>
-            JsonMapper.ToObject<DBPlayerInfo>(new HttpClient().GetStringAsync(Environment.GetEnvironmentVariable("WWW_SERVER")
-                + "/api/kittygo/" + group + "/?uid=" + uid + "&" + query).Result);
-
         /// <summary>The player's saved deck (as the card screen keeps it) and the rival's deck on the server.</summary>
         static void Decks(int[] mine, int rival)
         {
             PlayerPrefs.SetString("FigthCardListString0", string.Join("_", mine));
-            ServerPlayer(Rival, "formation", "fn=UpdFormation&format=" + string.Join("_", Enumerable.Repeat(rival, 8)));
+            Ask("formation", "fn=UpdFormation&format=" + string.Join("_", Enumerable.Repeat(rival, 8)), Rival);
         }
 
         static int[] Eight(int card) => Enumerable.Repeat(card, 8).ToArray();
@@ -59,7 +53,7 @@ namespace Tunny.Tests
         [Fact]
         public void FightWithoutFiveEnergyShowsNoEnergyAndStaysInMain()
         {
-            ServerPlayer(Me, "energy", "fn=UpdEnergyM&energy=27&ts=" + DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+            Ask("energy", "fn=UpdEnergyM&energy=27&ts=" + Now, Me);
             StartToMain();
             Tap("Canvas/Menu/FightButton");
             Host.Run(2);

@@ -1,7 +1,6 @@
 // Job 16: the card collection, swapping cards into the fight deck, the three decks kept and sent to the server.
 using System;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,9 +10,6 @@ namespace Tunny.Tests
 {
     public class CardTests : GameTest
     {
-        static string ServerDeck() => (string)JsonMapper.ToObject(new HttpClient().GetStringAsync(
-            Environment.GetEnvironmentVariable("WWW_SERVER") + "/api/kittygo/userinfo/?fn=MemberInfo&uid=1000006").Result)["Fight_Card"];
-
         /// <summary>The fight row as the player sees it: the cards' icons.</summary>
         static string Row() => string.Join(" ", Enumerable.Range(1, 8).Select(i => Find("CardView/FightCards/FightCard" + i).GetComponent<Image>().sprite.name));
 
@@ -92,14 +88,14 @@ namespace Tunny.Tests
 
             Touch("CardView/Close");
             Assert.Null(Host.Find("CardView"));
-            Assert.True(RunUntil(() => ServerDeck() == "0_1_8_3_9_5_6_7", 2), "the deck was not sent");
+            Assert.True(RunUntil(() => ServerPlayer().Fight_Card == "0_1_8_3_9_5_6_7", 2), "the deck was not sent");
 
             // Unchanged since it was sent: closing again sends nothing.
-            new HttpClient().GetStringAsync(Environment.GetEnvironmentVariable("WWW_SERVER") + "/api/kittygo/formation/?fn=UpdFormation&uid=1000006&format=x").Wait();
+            Ask("formation", "fn=UpdFormation&format=x");
             Touch("Menu/CardButton");
             Touch("CardView/Close");
             Host.Run(1);
-            Assert.Equal("x", ServerDeck());
+            Assert.Equal("x", ServerPlayer().Fight_Card);
         }
 
         [Fact]
@@ -125,7 +121,7 @@ namespace Tunny.Tests
             Touch("CardView/Deck3");
             Assert.Equal("Hammer Ann Mage Spear Ninja Sword Axe Gunner", Row());
             Touch("CardView/Close");
-            Assert.True(RunUntil(() => ServerDeck() == "9_1_2_3_4_5_6_7", 2), "the deck was not sent");
+            Assert.True(RunUntil(() => ServerPlayer().Fight_Card == "9_1_2_3_4_5_6_7", 2), "the deck was not sent");
 
             // The same player starts the game again: the third deck is still chosen, the second kept.
             Example.Game.Setup();

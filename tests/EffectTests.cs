@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,15 +13,7 @@ namespace Tunny.Tests
 {
     public class EffectTests : GameTest
     {
-        static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-
-        /// <summary>A route of the game server, asked for the seeded player.</summary>
-        static string Ask(string group, string query) => new HttpClient().GetStringAsync(Environment.GetEnvironmentVariable("WWW_SERVER")
-            + "/api/kittygo/" + group + "/?uid=1000006&" + query).Result;
-
         static Soldier[] Enemies() => Object.FindObjectsOfType<Soldier>().Where(s => s.Camp == 1).ToArray();
-
-        static DBPlayerInfo ServerPlayer() => JsonMapper.ToObject<DBPlayerInfo>(Ask("userinfo", "fn=MemberInfo"));
 
         /// <summary>The energy countdown in seconds, read from its "mm : ss".</summary>
         static int Countdown()
@@ -149,7 +140,7 @@ namespace Tunny.Tests
             test picker = Add<test>(Go("Picker"));
             picker.listA.AddRange(new[] { 1, 2, 3, 4, 5, 6, 7, 8 });
             test3 reader = Add<test3>(Go("Reader"));
-            reader.tempString = Ask("rival", "fn=GetRival");
+            reader.tempString = Ask("rival", "fn=GetRival").ToJson();
             for (int click = 0; click < 3; click++)
             {
                 Host.Press(Find("Canvas/Background"));

@@ -2,6 +2,8 @@
 // the example's build settings; the engine is global, so tests run one at a time.
 using System;
 using System.IO;
+using System.Net.Http;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +58,16 @@ namespace Tunny.Tests
             UnityEngine.UI.Text text = go.GetComponent<UnityEngine.UI.Text>();
             return text != null ? text.text : go.GetComponent<TMPro.TextMeshProUGUI>().text;
         }
+
+        protected static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+        /// <summary>A route of the game server stand-in, asked directly rather than through the game.</summary>
+        protected static JsonData Ask(string group, string query, int uid = 1000006) =>
+            JsonMapper.ToObject(new HttpClient().GetStringAsync(Environment.GetEnvironmentVariable("WWW_SERVER")
+                + "/api/kittygo/" + group + "/?uid=" + uid + "&" + query).Result);
+
+        /// <summary>A player as the server holds it.</summary>
+        protected static DBPlayerInfo ServerPlayer(int uid = 1000006) => JsonMapper.ToObject<DBPlayerInfo>(Ask("userinfo", "fn=MemberInfo", uid).ToJson());
 
         /// <summary>Runs the action with the Console output captured (the engine prints logs, movies, addresses
         /// and crash reports there) and returns that output.</summary>

@@ -1,6 +1,5 @@
 // Jobs 5-15: the Main scene's panels, each opened by its menu button, against the game server stand-in.
 using System;
-using System.Net.Http;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,15 +9,6 @@ namespace Tunny.Tests
 {
     public class PanelTests : GameTest
     {
-        /// <summary>A route of the game server stand-in.</summary>
-        static JsonData Ask(string group, string query, int uid = 1000006) =>
-            JsonMapper.ToObject(new HttpClient().GetStringAsync(Environment.GetEnvironmentVariable("WWW_SERVER")
-                + "/api/kittygo/" + group + "/?uid=" + uid + "&" + query).Result);
-
-        static DBPlayerInfo Me(int uid = 1000006) => JsonMapper.ToObject<DBPlayerInfo>(Ask("userinfo", "fn=MemberInfo", uid).ToJson());
-
-        static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-
         static bool Shown(string path) => Host.Find(path) != null;
 
         static bool Usable(string path) => Find(path).GetComponent<Button>().interactable;
@@ -52,14 +42,14 @@ namespace Tunny.Tests
             Assert.True(RunUntil(() => Shown("Login_View/DayGroup/Day6/Seal"), 1));
             Tap("Login_View/Claim");
             Assert.True(Shows("CatCoin", "65"), "cat coin shown: " + Stat("CatCoin"));
-            Assert.Equal(65, Me().CatCoin);
+            Assert.Equal(65, ServerPlayer().CatCoin);
             Assert.Equal(6, PlayerPrefs.GetInt("Date"));
 
             // Claimed today: the calendar closes as soon as it opens and pays nothing.
             Tap("Menu/GiftButton");
             Host.Run(1);
             Assert.False(Shown("Login_View"));
-            Assert.Equal(65, Me().CatCoin);
+            Assert.Equal(65, ServerPlayer().CatCoin);
         }
 
         [Fact]
@@ -81,7 +71,7 @@ namespace Tunny.Tests
             Assert.True(RunUntil(() => Shown("Login_View/DayGroup/Day1/Seal"), 1));
             Tap("Login_View/Claim");
             Assert.True(Shows("GoldCoin", "16000"));
-            Assert.Equal(16000, Me().GoldCoin);
+            Assert.Equal(16000, ServerPlayer().GoldCoin);
 
             // Reopened, help starts at its first page; closed again, it opens nothing.
             Tap("Menu/HelpButton");
@@ -177,7 +167,7 @@ namespace Tunny.Tests
                 Tap("Menu/StealButton");
                 Host.Run(0.5f);
                 Assert.Equal("Leo", TextOf("Steal_View/Target2/Name"));
-                int leo = Me(1000008).GoldCoin;
+                int leo = ServerPlayer(1000008).GoldCoin;
                 Tap("Steal_View/Target2");
                 Assert.Equal(leo.ToString("###,###,###"), TextOf("Steal_View/Target2/GoldCoin"));
                 Assert.False(Usable("Steal_View/Target1"), "one steal at a time");
@@ -185,7 +175,7 @@ namespace Tunny.Tests
                 gold += leo / 10;
                 Assert.Equal(left + "/10 FREQ", TextOf("Menu/StealButton/StealCount"));
                 Assert.True(Shows("GoldCoin", gold.ToString()), "gold shown: " + Stat("GoldCoin"));
-                Assert.Equal(new[] { gold, leo - leo / 10 }, new[] { Me().GoldCoin, Me(1000008).GoldCoin });
+                Assert.Equal(new[] { gold, leo - leo / 10 }, new[] { ServerPlayer().GoldCoin, ServerPlayer(1000008).GoldCoin });
             }
             Tap("Menu/StealButton");
             Assert.False(Shown("Steal_View"));
@@ -204,7 +194,7 @@ namespace Tunny.Tests
             Assert.Equal("Leo", TextOf("Revenge_View/Group/Name"));
             Tap("Revenge_View/Group/Revenge");
             Assert.True(RunUntil(() => Application.loadedLevelName == "Play", 10), "Play was not loaded");
-            Assert.Equal(20, Me().Energy);
+            Assert.Equal(20, ServerPlayer().Energy);
             Assert.Equal(0, (int)Ask("revenge", "fn=Revenge")["total"]);
         }
 
@@ -219,7 +209,7 @@ namespace Tunny.Tests
             Host.Run(1);
             Assert.Equal(L("NoEnergy"), Dialog);
             Assert.Equal("Main", Application.loadedLevelName);
-            Assert.Equal(5, Me().Energy);
+            Assert.Equal(5, ServerPlayer().Energy);
             Assert.Equal(1, (int)Ask("revenge", "fn=Revenge")["total"]);
         }
 
@@ -241,7 +231,7 @@ namespace Tunny.Tests
             Assert.True(Shows("Energy", "31"), "energy shown: " + Stat("Energy"));
             Tap("Friend_View/FriendList/GetAll");
             Assert.True(Shows("Energy", "32"), "energy shown: " + Stat("Energy"));
-            Assert.Equal(32, Me().Energy);
+            Assert.Equal(32, ServerPlayer().Energy);
 
             Tap(rows + "Friend1/Send");
             Assert.False(Usable(rows + "Friend1/Send"));
@@ -254,7 +244,7 @@ namespace Tunny.Tests
             // Nothing waits any more: collect all asks nothing.
             Tap("Friend_View/FriendList/GetAll");
             Host.Run(1);
-            Assert.Equal(32, Me().Energy);
+            Assert.Equal(32, ServerPlayer().Energy);
             Assert.Equal("32", Stat("Energy"));
         }
 
@@ -273,7 +263,7 @@ namespace Tunny.Tests
             Host.Run(1);
             Assert.Equal("+10 %", TextOf("Build_View/Tower/Bonus"));
             Assert.Equal("+8 %", TextOf("Build_View/WindMill/Bonus"));
-            DBPlayerInfo mimi = Me(1000007);
+            DBPlayerInfo mimi = ServerPlayer(1000007);
             Assert.Equal(new[] { 8, 4, 3, 15, 2, 60000 - 18000 - 16000 - 9000 },
                 new[] { mimi.Building_1_Level, mimi.Building_2_Level, mimi.Building_3_Level, mimi.Star, mimi.Tower_Level, mimi.GoldCoin });
 
@@ -282,7 +272,7 @@ namespace Tunny.Tests
             Assert.False(Usable("Build_View/Cat_Stone/UpLevel"));
             Assert.True(Usable("Build_View/Battle_Flag/UpLevel"));
             Host.Run(0.5f);
-            Assert.Equal(17000, Me(1000007).GoldCoin);
+            Assert.Equal(17000, ServerPlayer(1000007).GoldCoin);
         }
 
         [Fact]
@@ -295,13 +285,13 @@ namespace Tunny.Tests
             Tap("Dialog/Confirm2");
             Assert.True(RunUntil(() => Dialog == L("GoogleSuccess"), 3));
             Assert.True(Shows("Energy", "40") && Shows("CatCoin", "50"));
-            Assert.Equal(new[] { 40, 50 }, new[] { Me().Energy, Me().CatCoin });
+            Assert.Equal(new[] { 40, 50 }, new[] { ServerPlayer().Energy, ServerPlayer().CatCoin });
             Tap("Dialog/Confirm1");
 
             Tap("Shop_View/GoldShop/5K");
             Tap("Dialog/Confirm2");
             Assert.True(Shows("GoldCoin", "20000") && Shows("CatCoin", "40"));
-            Assert.Equal(new[] { 20000, 40 }, new[] { Me().GoldCoin, Me().CatCoin });
+            Assert.Equal(new[] { 20000, 40 }, new[] { ServerPlayer().GoldCoin, ServerPlayer().CatCoin });
             Tap("Dialog/Confirm1");
 
             // Google payment answers unpaid: the failure, and no cat coin.
@@ -310,7 +300,7 @@ namespace Tunny.Tests
             Assert.True(RunUntil(() => Dialog == L("GoogleFailed") && Shown("Dialog/Confirm1"), 2));
             Tap("Dialog/Confirm1");
             Host.Run(1);
-            Assert.Equal(40, Me().CatCoin);
+            Assert.Equal(40, ServerPlayer().CatCoin);
 
             // 5W costs 80 cat coin: not enough, nothing to confirm.
             Tap("Shop_View/GoldShop/5W");

@@ -37,7 +37,6 @@ namespace Tunny.Tests
 
         DBPlayerInfo Load(string uid = Me) => JsonMapper.ToObject<DBPlayerInfo>(Call(cb => db.DataLoad(cb, uid)));
 
-        static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
         static bool Refused(JsonData reply) => reply.ContainsKey("message");
 
