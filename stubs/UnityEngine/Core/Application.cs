@@ -53,7 +53,6 @@ namespace UnityEngine
         public static void Log(object message) => Write("Log", message, LogType.Log);
         public static void LogWarning(object message) => Write("Warning", message, LogType.Warning);
         public static void LogError(object message) => Write("Error", message, LogType.Error);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogException(Exception exception)
         {
             string condition = exception.GetType().Name + ": " + exception.Message;

@@ -122,7 +122,7 @@ namespace UnityEngine
             if (!Running(c.go))
             {
                 if (c.live) { c.live = false; Call(c, HooksOf(c.GetType()).OnDisable); }
-                if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+                if (c is MonoBehaviour mb) StopCoroutines(mb);
                 return;
             }
             var h = HooksOf(c.GetType());
@@ -166,7 +166,7 @@ namespace UnityEngine
                     break;
                 case Component c:
                     if (c.live) { c.live = false; Call(c, HooksOf(c.GetType()).OnDisable); }
-                    if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+                    if (c is MonoBehaviour mb) StopCoroutines(mb);
                     if (c.awoken) Call(c, HooksOf(c.GetType()).OnDestroy);
                     c.destroyed = true;
                     c.go.components.Remove(c);
@@ -363,10 +363,10 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Coroutine which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (var co in coroutines)
-                if (co.owner == (object)owner && (which == null || co == which)) co.done = true;
+                if (co.owner == (object)owner) co.done = true;
         }
 
         static void Step(Coroutine co)

@@ -13,11 +13,9 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (obj) Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
 
         public static Object Instantiate(Object original) => Engine.Instantiate(original, null, false, null);
         public static Object Instantiate(Object original, Transform parent) => Engine.Instantiate(original, parent, false, null);

@@ -50,7 +50,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
-        public float volume = 1;
         [NonSerialized] public List<AudioClip> played = new List<AudioClip>();
         public void Play() => played.Add(clip);
         public void PlayOneShot(AudioClip clip) => played.Add(clip);
@@ -67,7 +66,7 @@ namespace UnityEngine
             get
             {
                 foreach (Camera c in FindObjectsOfType<Camera>())
-                    if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
+                    if (c.isActiveAndEnabled && c.tag == "MainCamera") return c;
                 return null;
             }
         }
