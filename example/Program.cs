@@ -13,7 +13,7 @@ namespace Example
 
         public static void Main(string[] args)
         {
-            Console.WriteLine("Commands: tap NAME | drag NAME TARGET | hover NAME | wait SECONDS | show [NAME] | quit   (NAME may be a path A/B)");
+            Console.WriteLine("Commands: tap NAME | drag NAME TARGET | hover NAME | wait SECONDS | show [NAME] | quit   (NAME may be a path A/B, or NAME#N for the Nth of that name)");
             Game.Setup();
             Game.Start();
             Step(StepSeconds);
@@ -106,12 +106,14 @@ namespace Example
             if (ui != null && ui.enabled) text = ui.text;
             else if (tmp != null && tmp.enabled) text = tmp.text;
             else if (mesh != null) text = mesh.text;
-            // Pictures and bars carry no text: name a sprite that is not the object's own blank, a partial fill, a slider's value.
+            // Pictures and bars carry no text: name a sprite that is not the object's own blank, a partial fill, a slider's value, a toggle's on or off.
             Image img = t.GetComponent<Image>();
             Slider slider = t.GetComponent<Slider>();
+            Toggle toggle = t.GetComponent<Toggle>();
             if (img != null && img.enabled && img.sprite != null && img.sprite.name != t.name) text += " [sprite " + img.sprite.name + "]";
             if (img != null && img.enabled && img.fillAmount < 1f) text += " [fill " + img.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + "]";
             if (slider != null) text += " [value " + slider.value.ToString("0.00", CultureInfo.InvariantCulture) + "]";
+            if (toggle != null) text += toggle.isOn ? " [on]" : " [off]";
             if (!string.IsNullOrEmpty(text)) Console.WriteLine(PathOf(t) + ": " + text.Trim().Replace("\n", "\\n"));
             for (int i = 0; i < t.childCount; i++) ShowTree(t.GetChild(i));
         }

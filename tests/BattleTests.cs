@@ -163,21 +163,25 @@ namespace Tunny.Tests
             Tap("Canvas/SpeedButton"); // twice the speed: the ten seconds pass in five
             Soldier[] mine = Soldiers(0);
             int[] ad = mine.Select(s => s.AD).ToArray();
+            Func<Soldier, int> hit = s => s.GetComponentInChildren<AttackPos>().Value; // what the soldier's next hit takes
             float energy = game.PlayerA.Energy;
             Host.Tap(skill.gameObject);
             Assert.Equal(energy - skill.EN, game.PlayerA.Energy);
             Assert.All(mine, s => Assert.NotNull(s.GetComponent<Buff>()));
             Assert.All(mine.Select((s, i) => s.AD - ad[i]), gain => Assert.True(gain > 0));
+            Assert.All(mine, s => Assert.Equal(s.AD, hit(s)));
             Assert.All(Soldiers(1), s => Assert.Null(s.GetComponent<Buff>()));
+            Find("WarCry(Clone)"); // its particles remove it when they end
 
             Host.Run(4.8f);
+            Assert.Null(Host.Find("WarCry(Clone)"));
             Assert.All(mine.Where(s => s != null && s.CurrentHP > 0), s => Assert.NotNull(s.GetComponent<Buff>()));
             Host.Run(0.4f);
             for (int i = 0; i < mine.Length; i++)
             {
                 if (mine[i] == null || mine[i].CurrentHP <= 0) continue;
                 Assert.Null(mine[i].GetComponent<Buff>());
-                Assert.Equal(ad[i], mine[i].AD);
+                Assert.Equal((ad[i], ad[i]), (mine[i].AD, hit(mine[i])));
             }
         }
 

@@ -78,8 +78,11 @@ namespace Tunny.Tests
             Assert.NotNull(Owned("Mage"));
             Assert.Null(Host.Find("CardView/DragCard"));
             Assert.Null(Host.Find("CardView/FightCards/FightCard1/Change"));
+            Touch("CardView/Close");
+            Assert.True(RunUntil(() => ServerPlayer().Fight_Card == "0_1_8_3_4_5_6_7", 2), "the changed deck was not sent");
 
-            // Dragged onto a fight card, the held card takes its place.
+            // Dragged onto a fight card, the held card takes its place; that swap alone is sent too.
+            Touch("Menu/CardButton");
             DragOnto("Hammer", 5);
             Assert.Equal("WarCry Ann DragonKnight Spear Hammer Sword Axe Gunner", Row());
             Assert.NotNull(Owned("Ninja"));
@@ -88,7 +91,7 @@ namespace Tunny.Tests
 
             Touch("CardView/Close");
             Assert.Null(Host.Find("CardView"));
-            Assert.True(RunUntil(() => ServerPlayer().Fight_Card == "0_1_8_3_9_5_6_7", 2), "the deck was not sent");
+            Assert.True(RunUntil(() => ServerPlayer().Fight_Card == "0_1_8_3_9_5_6_7", 2), "the dragged deck was not sent");
 
             // Unchanged since it was sent: closing again sends nothing.
             Ask("formation", "fn=UpdFormation&format=x");

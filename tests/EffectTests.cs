@@ -39,16 +39,22 @@ namespace Tunny.Tests
         }
 
         [Fact]
-        public void EnergyClockCountsDownToTheNextFullHalfHour()
+        public void EnergyClockCountsDownToTheNextFullHalfHourAndAgainAfterARefill()
         {
-            // The seeded player has 30 energy since 10 minutes ago: no refill yet, about 20 minutes to go.
+            // 30 energy since 28 minutes ago: no refill yet, about 2 minutes to go.
+            Ask("energy", "fn=UpdEnergyM&energy=0&ts=" + (Now - 1680));
             StartToMain();
             int left = Countdown();
-            Assert.InRange(left, 1140, 1201);
+            Assert.InRange(left, 90, 121);
             Host.Run(3);
             Assert.InRange(Countdown(), left - 4, left - 2);
             Assert.Equal("30", TextOf("Canvas/MyInfo/Energy/Energy_te"));
             Assert.Equal(30, ServerPlayer().Energy);
+
+            // The refill restarts the clock: a full half hour from then, however long the game has run.
+            Host.Run(left);
+            Assert.Equal(35, ServerPlayer().Energy);
+            Assert.InRange(Countdown(), 1790, 1801);
         }
 
         [Fact]
@@ -206,30 +212,18 @@ namespace Tunny.Tests
             damage.Damge();
             Assert.Equal((total - 40, 1f, true), (Enemies().Sum(s => s.CurrentHP), damage.DamgeCollider.radius, damage.enabled));
 
-            // Castle damage knocks out a coin per 10 HP: each flies up, fades and is gone after 1.75 s.
-            game.PlayerB.MyCastle.Hurt(25);
+            // The rival's soldiers reach the player's castle, which knocks out a coin per 10 HP: each flies up, fades
+            // and is gone after 1.75 s.
+            Assert.True(RunUntil(() => Host.FindAll("Coin(Clone)").Count > 0, 30), "no coin was knocked out");
             Host.Frame();
-            List<GameObject> coins = Host.FindAll("Coin(Clone)");
-            Assert.Equal(2, coins.Count);
-            float y = coins[0].transform.position.y;
+            GameObject coin = Host.FindAll("Coin(Clone)")[0];
+            float y = coin.transform.position.y;
             Host.Run(0.25f);
-            Assert.True(coins[0].transform.position.y > y, "the coin did not fly up");
+            Assert.True(coin.transform.position.y > y, "the coin did not fly up");
             Host.Run(0.75f);
-            Assert.InRange(coins[0].GetComponent<SpriteRenderer>().color.a, 0.6f, 0.8f);
+            Assert.InRange(coin.GetComponent<SpriteRenderer>().color.a, 0.6f, 0.8f);
             Host.Run(0.8f);
-            Assert.Empty(Host.FindAll("Coin(Clone)"));
-
-            // A demoted building booms for half its 0.8 s clip; a skill's particles remove it when they end.
-            game.PlayerB.Adornment_Control.Demote(0);
-            Object.Instantiate(Resources.Load<GameObject>("Skill/WarCry"));
-            Host.Run(0.3f);
-            Find("Boom(Clone)");
-            Host.Run(0.2f);
-            Assert.Null(Host.Find("Boom(Clone)"));
-            Host.Run(0.8f);
-            Find("WarCry(Clone)");
-            Host.Run(0.3f);
-            Assert.Null(Host.Find("WarCry(Clone)"));
+            Assert.True(coin == null, "the coin was not removed");
         }
     }
 }

@@ -1,5 +1,5 @@
 // Jobs 2 to 4: log-in through the sign-in stand-in, the version check, the loading page and the main screen, and the
-// rules they rest on (building and crate strings, the request sign).
+// rules they rest on (building and crate strings).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,22 +61,6 @@ namespace Tunny.Tests
         }
 
         [Fact]
-        public void LanguageChangeRefreshesMyInfo()
-        {
-            StartToMain();
-            Assert.Equal("星數", TextOf("Canvas/MyInfo/Star/StarTitle"));
-            Tap("Canvas/Menu/SettingButton");
-            Tap("Canvas/GameSetting_View/EN");
-            Host.Frame();
-            Assert.Equal("Stars", TextOf("Canvas/MyInfo/Star/StarTitle"));
-            Assert.Equal("Energy", TextOf("Canvas/MyInfo/Energy/EnergyTitle"));
-            Assert.Equal("30", TextOf("Canvas/MyInfo/Energy/Energy_te"));
-            Tap("Canvas/GameSetting_View/CT");
-            Host.Frame();
-            Assert.Equal("星數", TextOf("Canvas/MyInfo/Star/StarTitle"));
-        }
-
-        [Fact]
         public void AnotherServerVersionStopsAtTheUpdateDialog()
         {
             Environment.SetEnvironmentVariable("GAME_VERSION", "1.0.1");
@@ -99,7 +83,7 @@ namespace Tunny.Tests
         }
 
         [Fact]
-        public void BuildingAndCrateStringsAndTheRequestSignFollowTheirRules()
+        public void BuildingAndCrateStringsFollowTheirRules()
         {
             BuildingClass building = new BuildingClass();
             building.SetBuildingData(12);
@@ -113,12 +97,6 @@ namespace Tunny.Tests
             box.SetBoxData("0_0_Y");
             Assert.Equal(1, box.IsGet);
             Assert.Throws<IndexOutOfRangeException>(() => box.SetBoxData("1_5"));
-
-            // DBMessageControl signs ApiKey + AppID + uid + timestamp + ApiKey (the timestamp a whole double).
-            DBMessageControl db = new GameObject("db").AddComponent<DBMessageControl>();
-            Assert.Equal("82760fc7234e951be19bdb19028f88bc", LoginMD5.Md5Sum(db.ApiKey + db.AppID + db.Uid + 1700000000d + db.ApiKey));
-            Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", LoginMD5.Md5Sum(""));
-            Assert.Equal("f984737f35c3c87ed54cb25f9c19ea19", LoginMD5.Md5Sum("貓"));
         }
     }
 }

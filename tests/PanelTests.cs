@@ -183,8 +183,9 @@ namespace Tunny.Tests
         }
 
         [Fact]
-        public void RevengeSpendsTenEnergyAndStartsTheBattle()
+        public void RevengeSpendsTenEnergyAndStartsTheBattleAgainstTheRivalShown()
         {
+            Ask("challenge", "fn=WinN&rival=1000006", 1000007); // Mimi beat the player too
             ToMainMenu();
             Tap("Menu/RevengeButton");
             Host.Run(0.5f);
@@ -192,10 +193,15 @@ namespace Tunny.Tests
             Tap("Revenge_View/Group/Right");
             Tap("Revenge_View/Group/Left");
             Assert.Equal("Leo", TextOf("Revenge_View/Group/Name"));
+            Tap("Revenge_View/Group/Right");
+            Assert.Equal("Mimi", TextOf("Revenge_View/Group/Name"));
+            Tap("Revenge_View/Group/GiveUp");
+            Tap("Menu/RevengeButton");
+            Assert.Equal("Leo", TextOf("Revenge_View/Group/Name"));
             Tap("Revenge_View/Group/Revenge");
             Assert.True(RunUntil(() => Application.loadedLevelName == "Play", 10), "Play was not loaded");
             Assert.Equal(20, ServerPlayer().Energy);
-            Assert.Equal(0, (int)Ask("revenge", "fn=Revenge")["total"]);
+            Assert.Equal("Mimi", (string)Ask("revenge", "fn=Revenge")["rows"][0]["UserName"]); // Leo's entry is closed
         }
 
         [Fact]
@@ -306,6 +312,23 @@ namespace Tunny.Tests
             Tap("Shop_View/GoldShop/5W");
             Assert.Equal(L("CatCoinTitle") + " " + L("NotEnough"), Dialog);
             Assert.False(Shown("Dialog/Confirm2"));
+        }
+
+        [Fact]
+        public void PaidGooglePaymentCreditsTheCatCoin()
+        {
+            DajiaGame.DJBeluga.Paid = true; // this test's own call: no setting or start reaches it
+            try
+            {
+                ToMainMenu();
+                Tap("Menu/ShopButton");
+                Tap("Shop_View/CatCoinShop/60");
+                Tap("Dialog/Confirm2");
+                Assert.True(RunUntil(() => Dialog == L("GoogleSuccess"), 2));
+                Assert.True(Shows("CatCoin", "120"));
+                Assert.Equal(120, ServerPlayer().CatCoin);
+            }
+            finally { DajiaGame.DJBeluga.Paid = false; }
         }
 
         [Fact]

@@ -33,7 +33,6 @@ public class CardControl : MonoBehaviour
         {
             Cards[i].SetCardInfo(Player_Message.GetCard(i));
             Cards[i].GetComponent<Image>().sprite = Cards[i].Icon;
-            Cards[i].GetComponent<CardMove>().Index = i;
             // The index is copied because the lambda would otherwise capture the loop variable.
             int temp = i;
             Cards[i].GetComponent<Button>().onClick.AddListener(() => { OnClick_Card(temp); });

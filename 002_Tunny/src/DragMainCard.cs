@@ -93,6 +93,7 @@ public class DragMainCard : MainCardClass, IPointerDownHandler, IPointerUpHandle
                     CardList_View.AllCardList[Index].gameObject.SetActive(false);
                     CardList_View.AllCardList[_MainCardData.Index].gameObject.SetActive(true);
                     CardList_View.SaveFigthCardList();
+                    CardList_View.IsChange = true;
                     IsDrage = false;
                     RemoveCardSelect();
                 }

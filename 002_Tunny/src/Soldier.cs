@@ -353,13 +353,15 @@ public class Soldier : ICharacter
 
     /// <summary>
     /// Each call compounds on the current value. Mode 1 shortens the interval: AS 1 s with 0.2
-    /// becomes 0.8 s. Mode 2 calls Move so the new speed applies right away.
+    /// becomes 0.8 s. Mode 0 hands the new AD to AttackPos and mode 2 calls Move, so the new damage
+    /// or speed applies right away.
     /// </summary>
     public void SetBuffEffect(int _Mode , float _Value){
         switch (_Mode)
         {
             case 0:
                 AD = (int)(AD + AD * _Value);
+                Attack_Pos.SetAttackPosInfo(this);
                 break;
             case 1:
                 AS = AS - (AS * _Value);
@@ -379,6 +381,7 @@ public class Soldier : ICharacter
         {
             case 0:
                 AD = tempAD;
+                Attack_Pos.SetAttackPosInfo(this);
                 break;
             case 1:
                 AS = tempAS;

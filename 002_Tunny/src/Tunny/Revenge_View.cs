@@ -134,6 +134,7 @@ namespace Tunny
                 if (Reveng_list.Count > 0)
                 {
                     Group.SetActive(true);                    
+                    CurrentCount = 0;
                     Name.text = Reveng_list[0].UserName;
                     Score.text = Reveng_list[0].Cup.ToString();
                 }

@@ -116,9 +116,9 @@ namespace Tunny
             // so 10 energy.
             int AddEnergy = (int)(DisM / 30) * 5;
 
-            // Seconds to the next 30-minute boundary, e.g. 66.7 min gives (30 - 6.7) * 60 ≈ 1400
-            // s.
-            float NextTime = (30f - (DisM % 30)) * 60f;//期限-現在
+            // Seconds (on the Seconds clock) of the next 30-minute boundary, e.g. 66.7 min gives
+            // (30 - 6.7) * 60 ≈ 1400 s from now.
+            float NextTime = (30f - (DisM % 30)) * 60f + Seconds;//期限-現在
 
             int DisEnergy = 50 - playermainmessage.Player_Info.Energy;
             if (AddEnergy <= 0)

@@ -64,7 +64,7 @@ namespace UnityEngine
         }
 
         // ---- lifecycle ----
-        sealed class Hooks { internal MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, OnLevelWasLoaded; }
+        sealed class Hooks { internal MethodInfo Awake, OnEnable, Start, Update, OnDisable, OnLevelWasLoaded; }
         static readonly Dictionary<Type, Hooks> hooks = new Dictionary<Type, Hooks>();
 
         static Hooks HooksOf(Type type)
@@ -81,8 +81,8 @@ namespace UnityEngine
             }
             return hooks[type] = new Hooks
             {
-                Awake = M("Awake"), OnEnable = M("OnEnable"), Start = M("Start"), Update = M("Update"), LateUpdate = M("LateUpdate"),
-                OnDisable = M("OnDisable"), OnDestroy = M("OnDestroy"), OnLevelWasLoaded = M("OnLevelWasLoaded", typeof(int)),
+                Awake = M("Awake"), OnEnable = M("OnEnable"), Start = M("Start"), Update = M("Update"),
+                OnDisable = M("OnDisable"), OnLevelWasLoaded = M("OnLevelWasLoaded", typeof(int)),
             };
         }
 
@@ -129,7 +129,7 @@ namespace UnityEngine
             if (!c.awoken)
             {
                 c.awoken = true;
-                if (h.Start != null || h.Update != null || h.LateUpdate != null || h.OnLevelWasLoaded != null) awoken.Add(c);
+                if (h.Start != null || h.Update != null || h.OnLevelWasLoaded != null) awoken.Add(c);
                 Call(c, h.Awake);
                 Refresh(c);
                 return;
@@ -152,11 +152,7 @@ namespace UnityEngine
                     foreach (var t in tree) t.gameObject.dying = true;
                     Refresh(go);                                    // OnDisable, coroutines stop
                     foreach (var t in tree)
-                        foreach (var c in t.gameObject.components.ToArray())
-                        {
-                            if (c.awoken) Call(c, HooksOf(c.GetType()).OnDestroy);
-                            c.destroyed = true;
-                        }
+                        foreach (var c in t.gameObject.components.ToArray()) c.destroyed = true;
                     foreach (var t in tree) t.gameObject.destroyed = true;
                     go.transform.parentT?.children.Remove(go.transform);
                     go.transform.parentT = null;
@@ -167,7 +163,6 @@ namespace UnityEngine
                 case Component c:
                     if (c.live) { c.live = false; Call(c, HooksOf(c.GetType()).OnDisable); }
                     if (c is MonoBehaviour mb) StopCoroutines(mb);
-                    if (c.awoken) Call(c, HooksOf(c.GetType()).OnDestroy);
                     c.destroyed = true;
                     c.go.components.Remove(c);
                     break;
@@ -193,12 +188,16 @@ namespace UnityEngine
         // An active object by name or by a path "A/B" of names.
         internal static GameObject Find(string path)
         {
+            // "NAME#N" is the Nth (from 1) of the active objects that match NAME.
+            int hash = path.LastIndexOf('#'), n = 1;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
+            else n = 1;
             var parts = path.TrimStart('/').Split('/', 2);
             foreach (var go in objects)
             {
                 if (go.destroyed || go.kind == Kind.Asset || go.name != parts[0] || !go.activeInHierarchy) continue;
                 var t = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                if (t != null && t.gameObject.activeInHierarchy && --n == 0) return t.gameObject;
             }
             return null;
         }
@@ -448,7 +447,6 @@ namespace UnityEngine
             }
             int n = awoken.Count;
             for (int i = 0; i < n; i++) { var c = awoken[i]; if (c.live && c.started && !c.destroyed) Call(c, HooksOf(c.GetType()).Update); }
-            for (int i = 0; i < n; i++) { var c = awoken[i]; if (c.live && c.started && !c.destroyed) Call(c, HooksOf(c.GetType()).LateUpdate); }
             RunCoroutines(false);
             RunCoroutines(true);
             foreach (var d in destroyQueue.ToArray())

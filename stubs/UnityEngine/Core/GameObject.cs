@@ -9,7 +9,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal Engine.Kind kind;          // asset (prefab), waiting for its scene builder to end, or live
         internal bool keep;                 // DontDestroyOnLoad
-        internal bool dying;                // being destroyed: its components get OnDisable, then OnDestroy
+        internal bool dying;                // being destroyed: its components get OnDisable
         bool active = true;
 
         public GameObject(string name, params Type[] components)
@@ -26,7 +26,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {

@@ -41,7 +41,7 @@ namespace UnityEngine
             finally { Engine.mode = before; }
         }
 
-        // One frame: Starts, Updates, LateUpdates, coroutines, end-of-frame waits, destroys, a due scene load.
+        // One frame: Starts, Updates, coroutines, end-of-frame waits, destroys, a due scene load.
         public static void Frame()
         {
             BeginFrameParts();
@@ -59,7 +59,7 @@ namespace UnityEngine
         public static void SetPlatform(RuntimePlatform platform) => Application.platform = platform;
         public static void SetVersion(string version) => Application.version = version;
 
-        // An active object by name or "A/B" path in the loaded scenes; null when none.
+        // An active object by name, "A/B" path or "NAME#N" (the Nth of that name) in the loaded scenes; null when none.
         public static GameObject Find(string path) => Engine.Find(path);
         public static List<GameObject> FindAll(string name) => Engine.FindAll(name);
     }

@@ -56,7 +56,7 @@ namespace UnityEngine
     // Mass 1: a force acts for one frame (velocity += force × deltaTime), a torque likewise on the spin in degrees.
     public sealed class Rigidbody2D : Component
     {
-        [NonSerialized] public Vector2 velocity;
+        [NonSerialized] Vector2 velocity;
         [NonSerialized] float angularVelocity;
         [NonSerialized] bool asleep;
         public float gravityScale = 1;
