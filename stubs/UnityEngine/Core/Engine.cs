@@ -190,8 +190,7 @@ namespace UnityEngine
         {
             // "NAME#N" is the Nth (from 1) of the active objects that match NAME.
             int hash = path.LastIndexOf('#'), n = 1;
-            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
-            else n = 1;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int nth)) { n = nth; path = path.Substring(0, hash); }
             var parts = path.TrimStart('/').Split('/', 2);
             foreach (var go in objects)
             {
