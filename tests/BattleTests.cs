@@ -120,6 +120,7 @@ namespace Tunny.Tests
         [Fact]
         public void TimeOutGoesToTheSideWithMoreCastleHp()
         {
+            Ask("energy", "fn=UpdEnergyP&energy=20&ts=" + Now, Me); // full: the fight starts the refill clock
             DBPlayerInfo me = ServerPlayer(Me);
             Decks(Eight(Spear), Spear);
             EnterBattle();
@@ -144,6 +145,8 @@ namespace Tunny.Tests
             Assert.Equal(me.GoldCoin + 500, after.GoldCoin);
             Assert.Equal(me.Cup - 1, after.Cup);
             Assert.Equal(me.Building_1_Level - 1, after.Building_1_Level); // a loss costs the player's highest building a level
+            Assert.Equal("45", TextOf("Canvas/MyInfo/Energy/Energy_te"));
+            Assert.StartsWith("2", TextOf("Canvas/MyInfo/Energy/EnergyTime")); // 2x : xx to the next refill
         }
 
         [Fact]
@@ -210,6 +213,11 @@ namespace Tunny.Tests
             float left = game.GetTime;
             Host.Run(1);
             Assert.Equal(left - 2, game.GetTime, 1);
+            Tap("Canvas/PauseButton"); // pauses from double speed too
+            left = game.GetTime;
+            Host.Run(1);
+            Assert.Equal((left, "Play"), (game.GetTime, TextOf("Canvas/PauseButton/Text")));
+            Tap("Canvas/PauseButton");
             Tap("Canvas/NormalSpeedButton");
             Assert.Equal("1倍速度", TextOf("Canvas/Speed"));
             left = game.GetTime;
@@ -264,6 +272,7 @@ namespace Tunny.Tests
         {
             Decks(Eight(DragonKnight), Spear);
             EnterBattle();
+            Tap("Canvas/SpeedButton");
             var hp = new Dictionary<UnityEngine.Object, int>();
             // HP the rival's side lost since the last call: only the player's soldiers hit it.
             Func<int> lost = () =>
@@ -293,6 +302,10 @@ namespace Tunny.Tests
                     float done = swing.time / swing.EndTime, frame = anim.timeScale / 60 / swing.EndTime;
                     return s.Camp == 0 && anim.AnimationName == "Atk" && done >= 0.45f && done < 0.45f + 2 * frame;
                 });
+                // A swing that fits its interval keeps the pace before it, swing after swing: the idle's double speed, or
+                // the walk's 0.04 a frame × 60 × 2.
+                foreach (SkeletonAnimation anim in Soldiers(0).Select(s => s.GetComponent<SkeletonAnimation>()).Where(a => a.AnimationName == "Atk"))
+                    Assert.Contains(Math.Round(anim.timeScale, 3), new[] { 2, 4.8 });
             }
             Assert.True(hits >= 5, "only " + hits + " hits");
         }

@@ -196,6 +196,8 @@ namespace Tunny.Tests
             damage.Damge();
             Assert.Equal(before - 40, target.CurrentHP);
             Assert.False(damage.enabled);
+            damage.Damge(target, 7); // one target, the damage given
+            Assert.Equal(before - 47, target.CurrentHP);
             Assert.Equal(target.CurrentHP + "/" + target.HP, target.HP_Display.HPText.text);
             MeshRenderer mesh = target.GetComponent<MeshRenderer>();
             Assert.Equal(30f, mesh.material.color.r);

@@ -18,14 +18,12 @@ namespace Tunny.Tests
             {
                 Example.Game.Start();
                 Assert.True(RunUntil(() => Application.loadedLevelName == "StartPage", 10), "StartPage was not reached");
-                Assert.Equal(0, Find("Canvas/LoadingSlider").GetComponent<Slider>().value);
+                Slider slider = Find("Canvas/LoadingSlider").GetComponent<Slider>();
+                Assert.Equal(0, slider.value);
                 Host.Frame();
                 tip = TextOf("Canvas/Tutorial");
-                while (Application.loadedLevelName == "StartPage" && Time.time < 30)
-                {
-                    progress = Find("Canvas/LoadingSlider").GetComponent<Slider>().value;
-                    Host.Frame();
-                }
+                RunUntil(() => Application.loadedLevelName != "StartPage", 30);
+                progress = slider.value; // as the page was left
                 Host.Run(1);
             });
             Assert.Contains("LoginCallBack: BelugaLogin", printed);

@@ -161,6 +161,12 @@ namespace Tunny.Tests
         {
             ToMainMenu();
             Assert.Equal("3/10 FREQ", TextOf("Menu/StealButton/StealCount"));
+            // While the player is among the richest there is no target; once poorer again, the targets are asked afresh.
+            Ask("coin", "fn=AddGoldCoin&coin=30000");
+            Tap("Menu/StealButton");
+            Host.Run(0.5f);
+            Assert.Equal((false, "抱歉，\n找不到比你更有錢的金主!"), (Shown("Steal_View"), Dialog));
+            Ask("coin", "fn=LesGoldCoin&coin=30000");
             int gold = 15000;
             for (int left = 2; left >= 0; left--)
             {
@@ -208,9 +214,15 @@ namespace Tunny.Tests
         public void RevengeWithLessThanTenEnergyOnlyShowsTheDialog()
         {
             Ask("energy", "fn=UpdEnergyM&energy=25&ts=" + Now);
+            Ask("rival", "fn=GetRevenge&rid=1"); // Leo's entry is closed: nobody to revenge
             ToMainMenu();
             Tap("Menu/RevengeButton");
             Host.Run(0.5f);
+            Assert.Equal((false, L("NoEnemy")), (Shown("Revenge_View"), Dialog));
+            Ask("challenge", "fn=WinN&rival=1000006", 1000008); // Leo beats the player again
+            Tap("Menu/RevengeButton");
+            Host.Run(0.5f);
+            Assert.Equal("Leo", TextOf("Revenge_View/Group/Name"));
             Tap("Revenge_View/Group/Revenge");
             Host.Run(1);
             Assert.Equal(L("NoEnergy"), Dialog);
@@ -252,6 +264,13 @@ namespace Tunny.Tests
             Host.Run(1);
             Assert.Equal(32, ServerPlayer().Energy);
             Assert.Equal("32", Stat("Energy"));
+
+            // Leo sends a gift: refilled, his row (on cooldown before) collects it.
+            Ask("sendHP", "fn=OneHP&fbid=1000006", 1000008);
+            Find("Friend_View").GetComponent<Friend_View>().OnClicK_LinkFB();
+            Host.Run(1);
+            Tap(rows + "Friend2/Send");
+            Assert.True(Shows("Energy", "33"), "energy shown: " + Stat("Energy"));
         }
 
         [Fact]
@@ -354,6 +373,7 @@ namespace Tunny.Tests
             Assert.True(RunUntil(() => Shown(crates + "Crate1"), 3));
             Host.Frame();
             Assert.StartsWith("00:59:", TextOf(crates + "Crate1/Time"));
+            Assert.False(Host.Tap(Find(crates + "Crate1")), "the new crate is not ready yet");
         }
     }
 }

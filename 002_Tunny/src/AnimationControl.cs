@@ -84,7 +84,7 @@ public class AnimationControl : MonoBehaviour {
                 // Speeds the swing up so it fits one attack interval: a 1.2 s clip with _Speed 0.8
                 // s gives 1.5. A clip that already fits keeps its current timeScale.
                 float tempAtkSpeed = animation.state.GetCurrent(0).EndTime / _Speed;
-                animation.timeScale = tempAtkSpeed < 1 ? animation.timeScale * Game_Message.GameSpeed : tempAtkSpeed * Game_Message.GameSpeed;
+                animation.timeScale = tempAtkSpeed < 1 ? animation.timeScale : tempAtkSpeed * Game_Message.GameSpeed;
                 animation.state.AddAnimation(0, "Idle", true, 0);
                 break;
             case "Die":

@@ -104,16 +104,16 @@ public class CameraMoveControl : MonoBehaviour {
     }
 
     /// <summary>
-    /// Steps one screen in Dir. It is ignored while a glide is running. With the two-entry
-    /// TargetDistance, the target is only 0 or 12.8: x 15 gives floor 1, +1 gives 2, which clamps
-    /// to 1, so the target is 12.8.
+    /// Steps one screen in Dir. It is ignored while a glide is running. The target is clamped to
+    /// screens 0..ScreenNum: with ScreenNum 1, x 15 gives floor 1, +1 gives 2, which clamps to 1,
+    /// so the target is 12.8.
     /// </summary>
     public void CameraMove(int Dir) {
         if (IsButtonMove == false) {
             IsButtonMove = true;
             Index = (int)Mathf.Floor(this.transform.position.x / 12.8f);
             Index += Dir;
-            Index = Mathf.Clamp(Index , 0 , TargetDistance.Length - 1);
+            Index = Mathf.Clamp(Index , 0 , ScreenNum);
             LastDistance = this.transform.position.x;
             OverTargetPos = Index * 12.8f;
             MoveSpeed = 0;

@@ -77,7 +77,7 @@ public class ChageScene : MonoBehaviour {
         }
         yield return new WaitForSeconds(0.3f);
         yield return new WaitUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Null"));
-        if (PlayerMain_Message.Player_Info.Energy < 50)
+        if (_EnergyInfo.energy < 50)
         {
             timer.DelegateFunc(timer.CheckEnergy(_EnergyInfo.ts));
         }

@@ -49,7 +49,7 @@ public class DamgeObject : MonoBehaviour
 
     public void Damge(Soldier Target, int _Damge)
     {
-        Target.Hurt(Atk);
+        Target.Hurt(_Damge);
     }
 
     public void setDamgeInfo(PlayerMessage _Player, float _Range, int _Atk)

@@ -206,7 +206,7 @@ public class GameMessage : MonoBehaviour {
     }
     public void GamePause()
     {
-        GameSpeed = GameSpeed == 1.0f ? 0 : 1;
+        GameSpeed = GameSpeed == 0 ? 1 : 0;
         PauseButton_txt.text = GameSpeed == 1.0f ? "Pause": "Play";
         PauseSoldier(GameSpeed);
     }

@@ -25,6 +25,8 @@ public abstract class ICard : MonoBehaviour {
     };
     public void SetCardInfo(ICard _CardInfo)
     {
+        Typ = _CardInfo.Typ;
+        Sold = _CardInfo.Sold;
         Name = _CardInfo.Name;
         ID = _CardInfo.ID;
         LV = _CardInfo.LV;

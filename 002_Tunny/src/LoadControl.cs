@@ -16,7 +16,7 @@ public class LoadControl : MonoBehaviour {
         yield return new WaitForSeconds(scene);
         AsyncOperation op = SceneManager.LoadSceneAsync(scene);
         op.allowSceneActivation = false;
-        yield return new WaitWhile(() => SetLoadingPercentage(op.progress) == true);
+        yield return new WaitUntil(() => SetLoadingPercentage(op.progress) == true);
 
         displayProgress = op.progress;
         while(displayProgress < toProgress)

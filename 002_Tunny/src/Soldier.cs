@@ -353,8 +353,8 @@ public class Soldier : ICharacter
 
     /// <summary>
     /// Each call compounds on the current value. Mode 1 shortens the interval: AS 1 s with 0.2
-    /// becomes 0.8 s. Mode 0 hands the new AD to AttackPos and mode 2 calls Move, so the new damage
-    /// or speed applies right away.
+    /// becomes 0.8 s. Mode 0 hands the new AD to AttackPos and mode 2 calls Move for a walking
+    /// soldier, so the new damage or speed applies right away.
     /// </summary>
     public void SetBuffEffect(int _Mode , float _Value){
         switch (_Mode)
@@ -368,7 +368,7 @@ public class Soldier : ICharacter
                 break;
             case 2:
                 MS = (MS + (MS * _Value));
-                Move();
+                if (BehaviorStatus == 1) Move();
                 break;
         }
     }

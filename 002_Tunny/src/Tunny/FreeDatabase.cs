@@ -155,6 +155,7 @@ namespace Tunny
                     break;
             }
             DataBase_bu[index].gameObject.SetActive(false);
+            DataBase_bu[index].interactable = false;
             // Clearing the entry frees the slot for the next crate.
             databaseType[index] = null;
         }

@@ -193,6 +193,8 @@ namespace Tunny
             child.Name.text = Friend_Info.rows[index].Friend_Name;
             child.Rank.text = Friend_Info.rows[index].Star.ToString();
             child.Send.onClick.RemoveAllListeners();
+            child.Send.interactable = true;
+            child.Send.transform.GetChild(0).gameObject.SetActive(false);
 
             // Button state is carried by the sprite: Send_img[0] means a gift waits, [1] means
             // sending is allowed, [2] means on cooldown; the batch handlers find rows by comparing
@@ -228,7 +230,7 @@ namespace Tunny
         IEnumerator GetHead(Image Head, string url)
         {
             string newUrl = url.Replace("''", string.Empty);
-            WWW www = new WWW(url);
+            WWW www = new WWW(newUrl);
             yield return www;
             Sprite s = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
             Head.sprite = s;
@@ -320,7 +322,7 @@ namespace Tunny
                 int fl_count = fl_g.childCount;
                 for (int i = 0; i < fl_count; i++)
                 {
-                    if (fl_g.GetChild(i).GetComponent<FriendChild>().Send.GetComponent<Image>().sprite == Send_img[0])
+                    if (fl_g.GetChild(i).gameObject.activeSelf && fl_g.GetChild(i).GetComponent<FriendChild>().Send.GetComponent<Image>().sprite == Send_img[0])
                     {
                         // The per-row collect request is dropped so only the batch request hits
                         // the server.

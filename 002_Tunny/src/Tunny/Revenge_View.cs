@@ -141,6 +141,7 @@ namespace Tunny
             }
             else
             {
+                Reveng_json = string.Empty;
                 dialog_view.gameObject.SetActive(true);
                 dialog_view.Show_Dialog(MainManager.Manager.GetLanguage("NoEnemy"));
                 gameObject.SetActive(false);
@@ -199,7 +200,7 @@ namespace Tunny
             }
             yield return new WaitForSeconds(0.3f);
             yield return new WaitUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Null"));
-            if (playermainmessage.Player_Info.Energy < 50)
+            if (_EnergyInfo.energy < 50)
             {
                 Timer.timer.DelegateFunc(Timer.timer.CheckEnergy(_EnergyInfo.ts));
             }

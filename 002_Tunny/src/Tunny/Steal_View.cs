@@ -9,7 +9,7 @@ namespace Tunny
 {
     /// <summary>
     /// Panel that lists steal targets. It caches the last target list as JSON, so reopening the
-    /// panel reuses that list until a steal finishes.
+    /// panel reuses that list until a steal finishes. A reply without targets is not kept.
     /// </summary>
     public class Steal_View : MonoBehaviour
     {
@@ -127,6 +127,7 @@ namespace Tunny
             else
             {
                 print("Steal No data");
+                Steal_json = string.Empty;
                 BGMControl.ResetBGM();
                 dialog_view.gameObject.SetActive(true);
                 dialog_view.Show_Dialog("抱歉，\n找不到比你更有錢的金主!");

@@ -86,7 +86,7 @@ namespace Tunny
             float wwwTiemStar = Time.time;
 
             yield return www;
-            TimeStamp += double.Parse(www.text) + (Time.time - wwwTiemStar) + Seconds;
+            TimeStamp += double.Parse(www.text) + (Time.time - wwwTiemStar) - Seconds;
             // CheckEnergy waits for this flag before using any time value.
             IsHaveTime = true;
         }
