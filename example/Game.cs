@@ -29,7 +29,7 @@ namespace Example
             Host.LoadFirstScene();
         }
 
-        /// <summary>RESOURCES_ROOT, else 002_Tunny/Resources above the executable or the current folder.</summary>
+        /// <summary>RESOURCES_ROOT, else Resources above the executable or the current folder.</summary>
         static string FindResources()
         {
             string env = Environment.GetEnvironmentVariable("RESOURCES_ROOT");
@@ -38,7 +38,7 @@ namespace Example
             {
                 for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
                 {
-                    string p = Path.Combine(d.FullName, "002_Tunny", "Resources");
+                    string p = Path.Combine(d.FullName, "Resources");
                     if (Directory.Exists(p)) return p;
                 }
             }

@@ -20,7 +20,7 @@ namespace Example
             GameObject movie = Img("StartMovie", canvas.transform).gameObject;
             movie.SetActive(false);
 
-            // 001_part: reporting starts in its Awake, the button throws.
+            // The crash-report check: reporting starts in its Awake, the button throws.
             Button crash = Btn("CrashButton", canvas.transform, null, "Crash");
             crash.onClick.AddPersistentListener(Add<ThrowMeAnException>(crash.gameObject).CrashForMe);
 
