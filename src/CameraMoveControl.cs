@@ -138,8 +138,7 @@ public class CameraMoveControl : MonoBehaviour {
     /// the x from the frame after the press and is rewritten every 10 held frames.
     /// </summary>
     public void TouchMoveCamera(){
-        Vector3 tempPos = Input.mousePosition;
-        memoryPos[memoryIndex] = tempPos.x;
+        memoryPos[memoryIndex] = Input.mousePosition.x;
         memoryIndex++;
         if (memoryIndex >= memoryPos.Length) {
             memoryIndex = 0;
@@ -161,12 +160,9 @@ public class CameraMoveControl : MonoBehaviour {
             mouseXPos = originalXPos;
         }
         if (Input.GetMouseButtonUp(0)) {
-            float A = Input.mousePosition.x;
-            float B = memoryPos[0];
-            float C = B - A;
             // The fling is twice the screen-pixel travel since slot 0. Slot 0 at 500 and release
             // at 300 give a force of 400 toward +x.
-            rb2D.AddForce(new Vector2(C * 2 , 0));
+            rb2D.AddForce(new Vector2((memoryPos[0] - Input.mousePosition.x) * 2 , 0));
         }
 
         // StartPos keeps its default of 0, so this check and the one below both hold the left edge

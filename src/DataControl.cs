@@ -55,9 +55,7 @@ public class DataControl : MonoBehaviour {
         {
             if (int.Parse(CharacterDataList[i].ID) == _ID)
             {
-                CharacterData VO;
-                VO = CharacterDataList[i];
-                return VO;
+                return CharacterDataList[i];
             }
 
         }
@@ -70,9 +68,7 @@ public class DataControl : MonoBehaviour {
         {
             if (int.Parse(EffectDataList[i].ID) == _ID)
             {
-                EffectData VO;
-                VO = EffectDataList[i];
-                return VO;
+                return EffectDataList[i];
             }
         }
         return null;
@@ -105,8 +101,7 @@ public class DataControl : MonoBehaviour {
     public float GetStatusValue(int _Value, int _Level)
     {
         float Value = (float)_Value/100;
-        float temp = Value + Value * 0.2f * _Level;
-        return temp;
+        return Value + Value * 0.2f * _Level;
     }
     //改變數值方式
     public int GetStatusMode(int _ID)

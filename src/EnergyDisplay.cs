@@ -23,7 +23,7 @@ public class EnergyDisplay : MonoBehaviour
 
         // Scales energy by 1/10, so 5 fills half the bar and 10 or more fills it and shows the
         // flash.
-        setEnergyValue((float)Player_Message.Energy / 10f);
+        setEnergyValue(Player_Message.Energy / 10f);
 	}
 
 	public void setEnergyValue(float Value)

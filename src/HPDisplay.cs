@@ -54,7 +54,7 @@ public class HPDisplay : MonoBehaviour
 
         CurrentValue = HPbar.localScale.x;
         // E.g. MaxValue 8 with 30 of 120 HP gives 2. MaxHP must not be 0.
-        TargetValue = (float)(MaxValue * CurrentHP / MaxHP);
+        TargetValue = MaxValue * CurrentHP / MaxHP;
 
         gameObject.SetActive(true);
         HPText.color = Color.black;

@@ -75,8 +75,7 @@ public class LoginControl : MonoBehaviour
     public void LoginCallBack(string msg, Action action)
     {
         LoginData Login_Data = JsonMapper.ToObject<LoginData>(msg);
-        string function = Login_Data.function;
-        switch (function)
+        switch (Login_Data.function)
         {
             case "MemberLogin":
                 Success = true;

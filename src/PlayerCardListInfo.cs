@@ -60,7 +60,6 @@ public class PlayerCardListInfo : CardListInfo {
     public Sprite GetIcon(int Index)
     {
         // Unlike ICard, no fallback: a missing sprite gives null.
-        var _Icon = Resources.Load<Sprite>("ICON/Soldier/" + SoldierDataList[Index].Icon);
-        return _Icon;
+        return Resources.Load<Sprite>("ICON/Soldier/" + SoldierDataList[Index].Icon);
     }
 }

@@ -106,9 +106,7 @@ public class PlayerMessage : MonoBehaviour
         // random order, leaving CardDataLibrary empty.
         for (int i = 0; i < tempCardNumDataList.Count; i++)
         {
-            CardData tempCardDataLibrary = new CardData();
-            tempCardDataLibrary = Data_Control.GetCardData(tempCardNumDataList[i].CID, tempCardNumDataList[i].cardlv);
-            CardDataLibrary.Add(tempCardDataLibrary);
+            CardDataLibrary.Add(Data_Control.GetCardData(tempCardNumDataList[i].CID, tempCardNumDataList[i].cardlv));
         }
 
         int tempInt = CardDataLibrary.Count;

@@ -342,8 +342,7 @@ public class Soldier : ICharacter
 
     public int GetDir(){
         // Facing is read from the sign of the scale.
-        int Dir = transform.localScale.x > 0 ? 1 : -1;
-        return Dir;
+        return transform.localScale.x > 0 ? 1 : -1;
     }
 
     public void setBuff(Skill _skill)

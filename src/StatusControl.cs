@@ -10,10 +10,8 @@ public class StatusControl : MonoBehaviour
         Soldier target = GetComponent<Soldier>();
         Data_Control = target.Data_Control;
         int _StatusMode = Data_Control.GetStatusMode(_ID);
-        int _StatusValue = _Value;
-        int _StatusLv = _Lv;
         // Each call adds a new Buff component, so repeated buffs stack and keep separate timers.
         CurrentBuff = gameObject.AddComponent<Buff>();
-        CurrentBuff.init(_StatusMode,_StatusValue,_StatusLv);
+        CurrentBuff.init(_StatusMode,_Value,_Lv);
     }
 }

@@ -232,8 +232,7 @@ namespace Tunny
             string newUrl = url.Replace("''", string.Empty);
             WWW www = new WWW(newUrl);
             yield return www;
-            Sprite s = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
-            Head.sprite = s;
+            Head.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
         }
 
         public void OnClicK_LinkFB()
@@ -344,7 +343,7 @@ namespace Tunny
             Message m = JsonMapper.ToObject<Message>(json);
             if (m.message == null)
             {
-                int add_gold = (int)m.Energy - (int)playermainmessage.Player_Info.Energy;
+                int add_gold = m.Energy - playermainmessage.Player_Info.Energy;
                 myinfo.MyInfo_Delegate(myinfo.Change_Energy("+", add_gold));
             }
         }

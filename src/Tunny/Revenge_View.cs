@@ -79,7 +79,7 @@ namespace Tunny
             {
                 if (_UGUi.tag.Equals("VariableLa"))
                 {
-                    _UGUi.text = _UGUi.text = MainManager.Manager.GetLanguage(_UGUi.name);
+                    _UGUi.text = MainManager.Manager.GetLanguage(_UGUi.name);
                 }
             }
         }

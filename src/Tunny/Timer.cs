@@ -104,7 +104,7 @@ namespace Tunny
                 MainManager.Manager.MyInfo.EnergyTime_te.text = string.Empty;
             }
 
-            yield return new WaitUntil(() => { bool value = true; return IsHaveTime == value; });
+            yield return new WaitUntil(() => IsHaveTime);
             // At 50 or more there is no refill and no countdown.
             if (playermainmessage.Player_Info.Energy >= 50)
             {
@@ -125,7 +125,7 @@ namespace Tunny
             {
                 // No full period yet: EnergyTimer is polled every frame until one completes, then
                 // the check runs again.
-                yield return new WaitUntil(() => { bool value = true; return EnergyTimer(NextTime, TempTime) == value; });
+                yield return new WaitUntil(() => EnergyTimer(NextTime, TempTime));
                 StartCoroutine(CheckEnergy(TempTime));
             }
             else if (AddEnergy > DisEnergy)
@@ -189,11 +189,9 @@ namespace Tunny
 
         double RoundedDown(double s)//無條件捨去
         {
-            double _double = 0;
             // Floors, e.g. 12.9 becomes 12. Values outside int range make Convert.ToInt32 throw
             // OverflowException.
-            _double = System.Convert.ToInt32(System.Math.Floor(s));
-            return _double;
+            return System.Convert.ToInt32(System.Math.Floor(s));
         }
 
     }
