@@ -226,12 +226,12 @@ public class CardListView : MonoBehaviour {
             AllCardList[i].gameObject.SetActive(true);
         }
 
-        string[] tempIntArr = FigthCardListStringList[CurrentIndex].Split('_');
+        string[] tempStringArr = FigthCardListStringList[CurrentIndex].Split('_');
         // Always eight entries; a saved string with fewer parts leaves the rest as 0 (card 0), and
         // one with more than eight parts throws.
         int[] tempInt = new int[8];
-        for (int i = 0; i < tempIntArr.Length; i++) {
-            tempInt[i] = int.Parse(tempIntArr[i]);
+        for (int i = 0; i < tempStringArr.Length; i++) {
+            tempInt[i] = int.Parse(tempStringArr[i]);
         }
 
         for (int i = 0; i < tempInt.Length; i++)
@@ -259,11 +259,11 @@ public class CardListView : MonoBehaviour {
             AllCardList[i].gameObject.SetActive(true);
         }
 
-        string[] tempIntArr = FigthCardListStringList[CurrentIndex].Split('_');
+        string[] tempStringArr = FigthCardListStringList[CurrentIndex].Split('_');
         int[] tempInt = new int[8];
-        for (int i = 0; i < tempIntArr.Length; i++)
+        for (int i = 0; i < tempStringArr.Length; i++)
         {
-            tempInt[i] = int.Parse(tempIntArr[i]);
+            tempInt[i] = int.Parse(tempStringArr[i]);
         }
 
         for (int i = 0; i < tempInt.Length; i++)

@@ -86,19 +86,19 @@ public class PlayerMessage : MonoBehaviour
         else
         {
 
-            EnemyCardListInfo tempPlayerCardList_info = FindObjectOfType<EnemyCardListInfo>();
+            EnemyCardListInfo tempEnemyCardList_info = FindObjectOfType<EnemyCardListInfo>();
 
-            DBPlayer_Info = tempPlayerCardList_info.DBPlayer_Info;
+            DBPlayer_Info = tempEnemyCardList_info.DBPlayer_Info;
 
             MyCastle.Init(this, DBPlayer_Info.Tower_Level);
 
             Adornment_Control.Init(DBPlayer_Info.Building_1_Level, DBPlayer_Info.Building_2_Level, DBPlayer_Info.Building_3_Level);
 
-            tempCardNumDataList = tempPlayerCardList_info.CurrentCardNumDataList;
+            tempCardNumDataList = tempEnemyCardList_info.CurrentCardNumDataList;
 
-            FightCharacter_UI.SetCharacterFightUI(tempPlayerCardList_info);
+            FightCharacter_UI.SetCharacterFightUI(tempEnemyCardList_info);
 
-            Destroy(tempPlayerCardList_info.gameObject);
+            Destroy(tempEnemyCardList_info.gameObject);
 
         }
 

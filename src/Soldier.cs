@@ -42,9 +42,9 @@ public class Soldier : ICharacter
 
     private int Dir;
 
-    private int tempAD;
-    private float tempAS;
-    private float tempMS;
+    private int BaseAD;
+    private float BaseAS;
+    private float BaseMS;
 
     private bool IsAtking;
 
@@ -103,9 +103,9 @@ public class Soldier : ICharacter
         MS *= 0.001f;
 
         // Base values after the building buff and scaling. ResetBuffect restores these.
-        tempAD = AD;
-        tempAS = AS;
-        tempMS = MS;
+        BaseAD = AD;
+        BaseAS = AS;
+        BaseMS = MS;
 
         // Starts 95% charged, so the first swing comes 5% of an interval after contact: 0.05 s
         // when AS is 1 s.
@@ -379,14 +379,14 @@ public class Soldier : ICharacter
         switch (_Mode)
         {
             case 0:
-                AD = tempAD;
+                AD = BaseAD;
                 Attack_Pos.SetAttackPosInfo(this);
                 break;
             case 1:
-                AS = tempAS;
+                AS = BaseAS;
                 break;
             case 2:
-                MS = tempMS;
+                MS = BaseMS;
                 break;
         }
     }

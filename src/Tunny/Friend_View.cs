@@ -343,8 +343,8 @@ namespace Tunny
             Message m = JsonMapper.ToObject<Message>(json);
             if (m.message == null)
             {
-                int add_gold = m.Energy - playermainmessage.Player_Info.Energy;
-                myinfo.MyInfo_Delegate(myinfo.Change_Energy("+", add_gold));
+                int add_energy = m.Energy - playermainmessage.Player_Info.Energy;
+                myinfo.MyInfo_Delegate(myinfo.Change_Energy("+", add_energy));
             }
         }
 

@@ -214,9 +214,9 @@ namespace Tunny
         /// </summary>
         void Set_Standing(MailChild child, int index)
         {
-            bool mold = (!_MailInfo_Standing.rows[index].GoldCoin.ToString().Equals("0")) || (!_MailInfo_Standing.rows[index].CatCoin.ToString().Equals("0"));
+            bool gift = (!_MailInfo_Standing.rows[index].GoldCoin.ToString().Equals("0")) || (!_MailInfo_Standing.rows[index].CatCoin.ToString().Equals("0"));
 
-            child.SetText(_MailInfo_Standing.rows[index].Create_Date, _MailInfo_Standing.rows[index].Title, mold);
+            child.SetText(_MailInfo_Standing.rows[index].Create_Date, _MailInfo_Standing.rows[index].Title, gift);
             child.Button.onClick.RemoveAllListeners();
             child.Button.onClick.AddListener(() =>
             {
