@@ -61,7 +61,7 @@ public class CardMove : MonoBehaviour
         {
             speed += Time.deltaTime * 1f;
             Timer += speed * Time.deltaTime * 10;
-            myImage.color = Color.Lerp(Color.white, new Color(0,0,0,0), Timer);
+            myImage.color = Color.Lerp(Color.white, Color.clear, Timer);
         }
         // Shared end check: fade-out hides the card, spawn phase 0 moves to phase 1, phase 1
         // re-enables the button.

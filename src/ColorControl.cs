@@ -28,14 +28,14 @@ public class ColorControl : MonoBehaviour {
                     ColorTimer += 0.15f;
                     for (int a = 0; a < rend.materials.Length; a++)
                     {
-                        rend.materials[a].color = Color.Lerp(new Color(20, 20, 20, 1), new Color(1, 1, 1, 1), ColorTimer);
+                        rend.materials[a].color = Color.Lerp(new Color(20, 20, 20, 1), Color.white, ColorTimer);
                     }
                     // Snaps to exact white and rearms the timer for the next hit.
                     if (ColorTimer >= 1)
                     {
                         for (int a = 0; a < rend.materials.Length; a++)
                         {
-                            rend.materials[a].color = new Color(1, 1, 1, 1);
+                            rend.materials[a].color = Color.white;
                         }
                         ColorTimer = 0;
                     }
@@ -54,7 +54,7 @@ public class ColorControl : MonoBehaviour {
     public void SetColor(int Index) {
         switch (Index) {
             case 0:
-                rend.material.color = new Color(1, 1, 1 , 1f);
+                rend.material.color = Color.white;
                 break;
             case 1:
                 rend.material.color = new Color(1, 1, 1, 0.5f);
