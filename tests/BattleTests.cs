@@ -1,4 +1,4 @@
-// Jobs 17 to 20: the fight button, the battle and its two endings, the skill card, pause/speed/camera, and the rules they rest on.
+// The fight button, the battle and its two endings, the skill card, pause/speed/camera, and the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 16: the card collection, swapping cards into the fight deck, the three decks kept and sent to the server.
+// The card collection, swapping cards into the fight deck, the three decks kept and sent to the server.
 using System;
 using System.Linq;
 using LitJson;

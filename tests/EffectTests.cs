@@ -1,4 +1,4 @@
-// Jobs 1, 21 and 22: the crash-report check, the energy refill clock, and the effects where the scenes hold them.
+// The crash-report check, the energy refill clock, and the effects where the scenes hold them.
 using System;
 using System.Collections.Generic;
 using System.Linq;

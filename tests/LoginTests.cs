@@ -1,4 +1,4 @@
-// Jobs 2 to 4: log-in through the sign-in stand-in, the version check, the loading page and the main screen, and the
+// Log-in through the sign-in stand-in, the version check, the loading page and the main screen, and the
 // rules they rest on (building and crate strings).
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 5-15: the Main scene's panels, each opened by its menu button, against the game server stand-in.
+// The Main scene's panels, each opened by its menu button, against the game server stand-in.
 using System;
 using LitJson;
 using UnityEngine;
